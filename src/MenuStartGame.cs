@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuStartGame : MonoBehaviour {
+	
+	void OnClick () {
+        Application.LoadLevel(1);
+	}
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class QuitButton : MonoBehaviour {
+
+    void OnClick () {
+        Application.Quit();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses NormalEnemy behaviour unchanged.
+/// </summary>
+public class Wasp : NormalEnemy
+{
+}
