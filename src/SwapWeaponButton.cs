@@ -12,7 +12,10 @@ public class SwapWeaponButton : MonoBehaviour {
     private float startPress = Mathf.Infinity;
 
     void FixedUpdate () {
-        
+        if (!longPress && Time.timeSinceLevelLoad - startPress > longPressThreshold) {
+            longPress = true;
+            WofUIManager.DisplayWeaponDropDown();
+        }
     }
 
     /// <summary>
@@ -25,6 +28,8 @@ public class SwapWeaponButton : MonoBehaviour {
         } else {
             if (!longPress) {
                 hero.SwitchToNextWeapon();
+            } else {
+                WofUIManager.HideWeaponDropDown();
             }
             startPress = Mathf.Infinity;
             longPress = false;

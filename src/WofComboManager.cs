@@ -99,6 +99,10 @@ public class WofComboManager : MonoBehaviour
 
 					removals.Add(origin);
 				}
+				else
+				{
+					info.lifeTime += Time.deltaTime;
+				}
 			}
 			else if(info.lifeTime >= LIFETIME_SECOND_LIMIT)
 			{

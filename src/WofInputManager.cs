@@ -7,7 +7,7 @@ public class WofInputManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		_mainInputSource = new StandaloneInputSource();
+		_mainInputSource = Input.touchSupported ? (InputSource)new TouchInputSource() : new StandaloneInputSource();
 	}
 
 	public void EnableInput () {

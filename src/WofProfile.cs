@@ -33,6 +33,7 @@ public class WofProfile : MonoBehaviour
 	
 	void Start ()
 	{
+		RestoreProfile();
 	}
 	
 	public static void SetHeroLevel(int level)
@@ -67,7 +68,7 @@ public class WofProfile : MonoBehaviour
 	
 	public static void ResetProfile()
 	{
-		
+		heroLevel = totalWill = totalCash = totalEnemiesKilled = shotsFired = totalCombos = 0;
 	}
 	
 	public static void RestoreProfile()
