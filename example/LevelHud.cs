@@ -86,6 +86,17 @@ public static class LevelHud
 		hud.uiNextWeaponSprite = UISpr("NextWeaponPreview", swap, 80, 30, "NextWeaponPreview", 60, 40);
 		hud.uiNextAmmoLabel = Label("LabelNextAmmo", swap, 80, -40, "0", 24);
 
+		// What the HUD shows before the first swap: the default weapon and the one after it.
+		List<Weapon> stash = hero.GetWeaponStash();
+		Weapon current = hero.defaultWeapon;
+		if (current != null && stash.Count > 0) {
+			Weapon next = stash[(stash.IndexOf(current) + 1) % stash.Count];
+			hud.uiCurrentAmmoLabel.text = StartAmmo(current);
+			hud.uiNextAmmoLabel.text = StartAmmo(next);
+			hud.uiCurrentWeaponSprite.spriteName = current.GetBigPreviewName();
+			hud.uiNextWeaponSprite.spriteName = next.GetSmallPreviewName();
+		}
+
 		hui.weaponSwapDisappear = 160;
 		hui.buttonTapToSwap = Element(swap, 160, 0);
 		hui.healthBar = Element(health, 0, 150);
@@ -134,6 +145,13 @@ public static class LevelHud
 		done.currentLevel = Label("LabelHeroLevel", doneWin, 250, -140, "", 28);
 		MenuButton<ButtonRetry>("ButtonCompleteRetry", doneWin, -160, -260).GetComponent<UISprite>().alpha = 1;
 		MenuButton<ButtonMenu>("ButtonCompleteMenu", doneWin, 160, -260).GetComponent<UISprite>().alpha = 1;
+	}
+
+	// Weapon.Awake starts the ammo at startAmmo; set here first so the label reads as it will.
+	static string StartAmmo(Weapon w)
+	{
+		Set(w, "_ammo", w.startAmmo);
+		return w.GetAmmoAsString();
 	}
 
 	static WofHeroUI.HeroUIElement Element(GameObject go, float xDisappear, float yDisappear)

@@ -512,7 +512,7 @@ public static class LevelWorld
 
 		// Things to shoot.
 		NitrogenCanister(10500);
-		Wasp("WaspFreeze", 10600, 320);
+		Wasp("WaspFreeze", 10600, 940);
 		Crusher("CrusherShot", 11000, 850);
 		MineChain(11400);
 		Propeller(11800, 820);
@@ -526,7 +526,7 @@ public static class LevelWorld
 		Wasp("WaspStuck1", 13400, 720);
 		Wasp("WaspStuck2", 13460, 790);
 		Crustacean("Crustacean2", 14200, 185, 60);
-		SlugShark(14600, 800);
+		SlugShark(15000, 330);
 
 		Ambient();
 
@@ -573,7 +573,7 @@ public static class LevelWorld
 		GameObject go = Spr(name, null, x, y, name, size, size, tag);
 		Box(go, size * 0.8f, size * 0.8f);
 		Add<RandomWaterCreatureBehavior>(go, "isBulge", true, "bulgeInTime", 0.6f, "bulgeOutTime", 0.6f, "bulgeDelay", 0.3f,
-			"bulgeInScale", new Vector3(1.1f, 1.1f, 1), "bulgeOutScale", Vector3.one, "bulgeInEase", GoEaseType.SineInOut, "bulgeOutEase", GoEaseType.SineInOut);
+			"bulgeInScale", new Vector3(1.1f, 1.1f, 1), "bulgeOutScale", Vector3.one, "bulgeInEase", GoEaseType.ElasticOut, "bulgeOutEase", GoEaseType.Linear);
 		return go;
 	}
 
@@ -632,7 +632,7 @@ public static class LevelWorld
 		Body(tongue);
 		Add<ChaseSharkTongue>(tongue, "_damageGlow", new Color(1, 0.3f, 0.3f));
 		Add<RandomWaterCreatureBehavior>(tongue, "isUpDown", true, "upTime", 0.8f, "downTime", 0.8f, "upDownDelay", 0.4f, "upPosition", 50f,
-			"downPosition", -50f, "upDownInEase", GoEaseType.SineInOut, "upDownOutEase", GoEaseType.SineInOut);
+			"downPosition", -50f, "upDownInEase", GoEaseType.Linear, "upDownOutEase", GoEaseType.Linear);
 	}
 
 	static void Crusher(string name, float x, float y)
@@ -681,7 +681,8 @@ public static class LevelWorld
 
 	static void NitrogenCanister(float x)
 	{
-		GameObject go = Obj("NitrogenCanister", null, x, FloorTop + 70);
+		GameObject go = Obj("NitrogenCanister", null, x, 820);
+		Spr("CanisterTether", go, 0, 140, "CanisterTether", 10, 160);
 		tk2dSpriteAnimator a = Anim(go, "canister", 60, 120, "canister_idle:1", "break:5:15:once");
 		Box(go, 60, 120);
 		Add<NitrogenCanister>(go, "nitrogenExplosion", NitrogenGas, "mainAnim", a, "gasSound", Snd("NitrogenGas", 1));
@@ -717,10 +718,10 @@ public static class LevelWorld
 
 	static void SlugShark(float x, float y)
 	{
-		SlugShark s = Enemy<SlugShark>("SlugShark", "slugshark", x, y, 120, 70, -50, SlugSharkShot, 0, 0, 40, 0, PICKUP.ANY, 6);
-		s.fireOffset = new Vector3(-150, -10, 0);
+		SlugShark s = Enemy<SlugShark>("SlugShark", "slugshark", x, y, 220, 90, -50, SlugSharkShot, 0, 0, 40, 0, PICKUP.ANY, 6);
+		s.fireOffset = new Vector3(-190, -5, 0);
 		var pieces = new List<Transform>();
-		float[] at = { -100, 45, 0, 70, 100, 45, 130, -10 };
+		float[] at = { -60, 62, 40, 62, -20, -62, 70, -62 };
 		for (int i = 0; i < at.Length; i += 2) {
 			GameObject p = Spr("SlugSharkArmor" + (i / 2), s.gameObject, at[i], at[i + 1], "SlugSharkArmor" + (i / 2), 60, 40);
 			Box(p, 50, 34).enabled = false;
@@ -728,8 +729,8 @@ public static class LevelWorld
 			pieces.Add(p.transform);
 		}
 		s.armorPieces = pieces.ToArray();
-		s.topMouthArmor = Spr("SlugSharkJawTop", s.gameObject, -90, 15, "SlugSharkJawTop", 70, 24).transform;
-		s.bottomMouthArmor = Spr("SlugSharkJawBottom", s.gameObject, -90, -30, "SlugSharkJawBottom", 70, 24).transform;
+		s.topMouthArmor = Spr("SlugSharkJawTop", s.gameObject, -130, 15, "SlugSharkJawTop", 70, 24).transform;
+		s.bottomMouthArmor = Spr("SlugSharkJawBottom", s.gameObject, -130, -20, "SlugSharkJawBottom", 70, 24).transform;
 		s.startHP = pieces.Count;
 	}
 
@@ -758,13 +759,16 @@ public static class LevelWorld
 		GameObject fish = Spr("Fish", null, 2700, 300, "Fish", 80, 40);
 		fish.AddComponent<SimpleVisibility>();
 		Add<RandomWaterCreatureBehavior>(fish, "isLeftRight", true, "leftTime", 2f, "rightTime", 2f, "mirrorInvertDirection", true, "leftRightDelay", 0.2f,
-			"leftPosition", -200f, "rightPosition", 200f, "leftRightInEase", GoEaseType.SineInOut, "leftRightOutEase", GoEaseType.SineInOut,
+			"leftPosition", -200f, "rightPosition", 200f, "leftRightInEase", GoEaseType.Linear, "leftRightOutEase", GoEaseType.Linear,
 			"bulgeInEase", GoEaseType.Linear);
+		// A caption over the hero's head on the UI plane, kept there by NGUIFollowTarget.
+		UILabel tag = Label("HeroNameTag", null, HeroX - 960, LaneY + 130 - 540 + UIY, "P1", 24);
+		Add<NGUIFollowTarget>(tag.gameObject, "targetObject", heroGo);
 		GameObject star = Spr("Starfish", null, 1400, FloorTop + 30, "Starfish", 60, 60);
 		Add<RandomWaterCreatureBehavior>(star, "isBulge", true, "bulgeInTime", 0.5f, "bulgeOutTime", 0.5f, "bulgeDelay", 1f,
-			"bulgeInScale", new Vector3(1.2f, 1.2f, 1), "bulgeOutScale", Vector3.one, "bulgeInEase", GoEaseType.SineInOut, "bulgeOutEase", GoEaseType.SineInOut,
+			"bulgeInScale", new Vector3(1.2f, 1.2f, 1), "bulgeOutScale", Vector3.one, "bulgeInEase", GoEaseType.Linear, "bulgeOutEase", GoEaseType.Linear,
 			"isUpDown", true, "upTime", 1f, "downTime", 1f, "upDownDelay", 0.5f, "upPosition", 15f, "downPosition", -15f,
-			"upDownInEase", GoEaseType.SineInOut, "upDownOutEase", GoEaseType.SineInOut);
+			"upDownInEase", GoEaseType.Linear, "upDownOutEase", GoEaseType.Linear);
 	}
 
 	// ---------- the hero's bounce animator ----------
@@ -776,7 +780,7 @@ public static class LevelWorld
 			string[] p = spec.Split(':');
 			a.AddState(p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p.Length > 2);
 		}
-		a.AddTrigger("HeroDie", "HeroDie");
+		a.AddTransition("HeroDie", "HeroDie");
 		return a;
 	}
 }

@@ -26,8 +26,8 @@ public static class Program
 			if (line == "quit") break;
 			try {
 				Command(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
-			} catch (Exception e) {
-				Console.WriteLine("error in '" + line + "': " + e);
+			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException) {
+				Console.WriteLine("bad command: " + line);
 			}
 		}
 		if (!EngineHost.quitRequested) Application.Quit();
@@ -49,12 +49,20 @@ public static class Program
 		return go;
 	}
 
+	// A UI object to send NGUI's events to; an inactive one gets none, as in NGUI.
+	static GameObject Live(string name)
+	{
+		GameObject go = Find(name);
+		if (go != null && !go.activeInHierarchy) { Console.WriteLine(name + " is inactive"); return null; }
+		return go;
+	}
+
 	static void Command(string[] c)
 	{
 		GameObject go;
 		switch (c[0]) {
 		case "wait":
-			for (float t = 0, s = F(c[1]); t < s - 1e-4f && !EngineHost.quitRequested; t += 1f / Fps) Frame();
+			for (int n = Mathf.RoundToInt(F(c[1]) * Fps); n > 0 && !EngineHost.quitRequested; n--) Frame();
 			break;
 		case "axis": Input.SetAxis(c[1], F(c[2])); break;
 		case "press": Input.SetButton(c[1], true); break;
@@ -73,18 +81,18 @@ public static class Program
 			Input.AddTouch(touch);
 			break;
 		case "click":
-			if ((go = Find(c[1])) == null) break;
+			if ((go = Live(c[1])) == null) break;
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "hold":
-			if ((go = Find(c[1])) != null) go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if ((go = Live(c[1])) != null) go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "letgo":
-			if ((go = Find(c[1])) == null) break;
+			if ((go = Live(c[1])) == null) break;
 			if (c.Length > 2) {
-				GameObject onto = Find(c[2]);
+				GameObject onto = Live(c[2]);
 				if (onto == null) break;
 				UICamera.hoveredObject = onto;
 				onto.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
@@ -137,14 +145,16 @@ public static class Program
 
 	static void Where(GameObject go)
 	{
-		Camera cam = go.GetComponent<UIWidget>() != null && UICamera.mainCamera != null ? UICamera.mainCamera : Camera.main;
+		bool inUI = false;
+		for (Transform t = go.transform; t != null; t = t.parent) inUI |= t.GetComponent<UIPanel>() != null;
+		Camera cam = inUI && UICamera.mainCamera != null ? UICamera.mainCamera : Camera.main;
 		Vector3 p = go.transform.position;
 		string s = go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", world " + V(p);
 		if (cam != null) s += ", screen " + V(cam.WorldToScreenPoint(p));
 		tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
-		if (sprite != null && sprite.CurrentSprite != null) s += ", sprite " + sprite.CurrentSprite.name;
+		if (sprite != null && sprite.CurrentSprite != null) s += string.Format(inv, ", sprite {0} (alpha {1:0.##})", sprite.CurrentSprite.name, sprite.color.a);
 		UISprite ui = go.GetComponent<UISprite>();
-		if (ui != null) s += ", sprite " + ui.spriteName;
+		if (ui != null) s += string.Format(inv, ", sprite {0} (alpha {1:0.##})", ui.spriteName, ui.alpha);
 		tk2dSpriteAnimator anim = go.GetComponent<tk2dSpriteAnimator>();
 		if (anim != null && anim.CurrentClip != null)
 			s += ", clip " + anim.CurrentClip.name + " frame " + anim.CurrentFrame + (anim.Playing ? " (playing)" : " (stopped)");

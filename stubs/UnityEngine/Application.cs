@@ -54,7 +54,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message, Object context = null) { Console.WriteLine(message); }
+        public static void Log(object message, Object context = null) { Console.WriteLine(message ?? "Null"); }
         public static void LogWarning(object message, Object context = null) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message, Object context = null) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e, Object context = null)

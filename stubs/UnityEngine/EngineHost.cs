@@ -30,6 +30,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object o, double at)> doomed = new List<(Object, double)>();
         static readonly List<Behaviour> pending = new List<Behaviour>();
+        static readonly List<GameObject> scenePrefabs = new List<GameObject>();
         static readonly Dictionary<(Type, string), Msg[]> cache = new Dictionary<(Type, string), Msg[]>();
         static bool building, inFrame;
         static Scene nextScene;
@@ -43,11 +44,17 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
 
+        // Prefabs made while a scene is built belong to that scene and go with it at the next load.
         public static void MakePrefab(GameObject go)
         {
-            go.inPrefab = true;
-            objects.Remove(go);
-            foreach (Transform k in go.transform.kids) MakePrefab(k.gameObject);
+            if (building) scenePrefabs.Add(go);
+            MarkPrefab(go);
+        }
+        static void MarkPrefab(GameObject g)
+        {
+            g.inPrefab = true;
+            objects.Remove(g);
+            foreach (Transform k in g.transform.kids) MarkPrefab(k.gameObject);
         }
 
         public static void Frame(float realSeconds)
@@ -308,6 +315,8 @@ namespace UnityEngine
         static void Load(Scene s)
         {
             foreach (GameObject g in objects.ToArray()) Kill(g);
+            foreach (GameObject g in scenePrefabs) Kill(g);
+            scenePrefabs.Clear();
             coroutines.Clear(); invokes.Clear(); doomed.Clear(); pending.Clear(); Physics.contacts.Clear();
             Cleanup();
             Application.loadedLevel = s.index;

@@ -39,6 +39,7 @@ namespace UnityEngine
         static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!(original is GameObject) && !(original is Component)) { Object o = (Object)original.MemberwiseClone(); o.id = ++ids; return o; }
             GameObject root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var pairs = new List<Component>();
