@@ -20,7 +20,7 @@ public static class LevelWorld
 	public static Hero Build()
 	{
 		pools = new List<ObjectPoolManager.PoolObject>();
-		SetGravity(new Vector3(0, -600, 0));
+		Physics.gravity = new Vector3(0, -600, 0);   // pixels per second squared: falls take about a second
 		MakeCamera();
 		MakePools();
 		Hero hero = MakeHero();
@@ -108,18 +108,12 @@ public static class LevelWorld
 		return script;
 	}
 
-	static void SetGravity(Vector3 g) { Physics.gravity = g; }
-
 	// ---------- camera ----------
 
 	static void MakeCamera()
 	{
 		GameObject go = Obj("MainCamera", null, 960, 540, -1000, "MainCamera");
-		Camera cam = go.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 540;
-		cam.nearClipPlane = 0.3f;
-		cam.farClipPlane = 5000;
+		Cam(go).farClipPlane = 5000;
 		go.AddComponent<tk2dCamera>().NativeResolution = new Vector2(1920, 1080);
 		Add<WofCamera>(go, "cameraStartReference", go.transform.position);
 	}
@@ -143,7 +137,7 @@ public static class LevelWorld
 		GameObject rotater = Obj("ArmRotater", heroGo, 20, 20);
 		GameObject arm = Obj("ArmFront", rotater);
 		Legacy(arm, "JacketArmIdle:1.2");
-		Anim(Spr("JacketArm", arm, 40, 0, "JacketArmFront/0", 90, 30), "hero", 90, 30,
+		Anim(Obj("JacketArm", arm, 40, 0), "hero", 90, 30,
 			"JacketArmFront:4:8", "JacketArmSwapWeapon:6:20:once");
 
 		GameObject shieldGo = Obj("HeroShield", heroGo, 0, 0, -2, "HeroShield");
@@ -204,7 +198,7 @@ public static class LevelWorld
 			air.SetActive(false);
 			Set(w, "fireAnim", Anim(go, "weapon" + name, 110, 36, "fire:3:24:once"));
 		}
-		for (int i = 0; i < fields.Length; i += 2) Set(w, (string)fields[i], fields[i + 1]);
+		SetAll(w, fields);
 		return w;
 	}
 
@@ -332,7 +326,7 @@ public static class LevelWorld
 
 	static Explosion Boom;
 	static SimpleParticle Bubbles, NitrogenGas;
-	static Pickup PickupTemplate, HealthDrop;
+	static Pickup HealthDrop;
 	static TransmutedObject Debris;
 	static Glass GlassTemplate;
 	static EnemyProjectile AbyssalShot, CrustaceanShot, OctopusSpike, VultureShot, WaspStinger, SlugSharkShot;
@@ -345,8 +339,8 @@ public static class LevelWorld
 		Particle<SimpleParticle>(WofS.RISING_ASHES, null, 30, 60, new Vector3(-20, 20, 0), new Vector3(20, 60, 0), true, "ashes_a:6:8:once", "ashes_b:6:8:once");
 		Particle<SimpleParticle>(WofS.ICE_SHARDS, null, 120, 5, Vector3.zero, Vector3.zero, false, "shards:6:12:once");
 		Particle<SimpleParticle>("BulletImpact", null, 40, 16, Vector3.zero, Vector3.zero, false, "impact:4:20:once");
-		NitrogenGas = Particle<SimpleParticle>("NitrogenGas", "Freezer", 320, 2, Vector3.zero, Vector3.zero, false, "gas:12:8:once");
-		PickupTemplate = Pool(MakePickup(WofS.PICKUP, PICKUP.COIN, null, 0, 0), 12);
+		NitrogenGas = Particle<SimpleParticle>("NitrogenGas", "Freezer", 320, 2, Vector3.zero, Vector3.zero, false, "gas:6:10:once");
+		Pool(MakePickup(WofS.PICKUP, PICKUP.COIN, null, 0, 0), 12);
 		HealthDrop = Pool(MakePickup("HealthDrop", PICKUP.HEALTH, null, 0, 0), 2);
 
 		GameObject debris = Obj("EnemyDebris");
@@ -469,11 +463,11 @@ public static class LevelWorld
 		Trigger<TriggerText>("TriggerText", 1000, "strings", new[] { "The abyss awaits...", "Aim with the mouse, shoot with Fire", "Drag them around with the gravity gun" },
 			"textFont", Font(), "textColor", new Color(0.8f, 0.95f, 1), "outlineColor", new Color(0, 0.1f, 0.3f), "fadeInSpeed", 0.5f, "fadeOutSpeed", 0.4f);
 
-		// Target practice: one of each kind to try every weapon on (Abyssal drops a coin, Wasps keep still).
+		// Target practice for the weapons (the Abyssal drops a coin, Wasps keep still).
 		Abyssal("Abyssal", 2500, 720, 30, 100).pickupDropOnDeath = PICKUP.COIN;
 		Wasp("Wasp", 2900, 880);
 		Wasp("Wasp2", 3150, 800);
-		Wasp("Wasp3", 3400, 900);
+		Wasp("Wasp3", 3500, 700);
 		Octopus("Octopus", 3700, 940, 60);
 
 		// Pickups on the hero's lane: it collects them as it travels.
@@ -523,8 +517,8 @@ public static class LevelWorld
 
 		// Gravity gun playground: drag the two wasps into the Stucker.
 		Stucker(13900, 760);
-		Wasp("WaspStuck1", 13400, 720);
-		Wasp("WaspStuck2", 13460, 790);
+		Wasp("WaspStuck1", 13400, 730);
+		Wasp("WaspStuck2", 13440, 790);
 		Crustacean("Crustacean2", 14200, 185, 60);
 		SlugShark(15000, 330);
 
@@ -532,10 +526,7 @@ public static class LevelWorld
 
 		// The end: the hero slows to a stop and the boss swims in.
 		Trigger<TriggerEndLevel>("TriggerEndLevel", LevelEnd, "stopHeroMoveTime", 2f, "finalBossAppearDelay", 1f, "endLevelDelay", 2f);
-		GameObject boss = Spr("MinikrakeTraveller", null, LevelEnd + 2300, 560, "Minikrake", 420, 320);
-		Anim(boss, "minikrake", 420, 320, "swim:6:8");
-		boss.GetComponent<tk2dSpriteAnimator>().playAutomatically = true;
-		boss.AddComponent<MinikrakeTraveller>();
+		Spr("MinikrakeTraveller", null, LevelEnd + 2300, 560, "Minikrake", 420, 320).AddComponent<MinikrakeTraveller>();
 	}
 
 	static void SetAll(Component c, params object[] fields)
@@ -562,8 +553,8 @@ public static class LevelWorld
 
 	static T Interactive<T>(GameObject go, string combo, int score, params object[] fields) where T : Interactive
 	{
-		T i = Add<T>(go, "comboString", combo, "comboScore", score);
-		SetAll(i, fields);
+		T i = Add<T>(go, fields);
+		SetAll(i, "comboString", combo, "comboScore", score);
 		return i;
 	}
 
