@@ -10,16 +10,17 @@ using Xunit;
 
 public static class Game
 {
-	static bool registered;
+	static Game()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "wof-test-prefs.txt");
+		File.Delete(prefs);
+		Environment.SetEnvironmentVariable("WOF_PREFS", prefs);
+		Scenes.Register();
+	}
 
-	/// <summary>Loads a scene as the start does, with a fresh PlayerPrefs file and unscaled time.</summary>
+	/// <summary>Loads a scene as the start does; the PlayerPrefs file starts empty once per run.</summary>
 	public static void Load(string scene, bool touch = false)
 	{
-		if (!registered) {
-			Environment.SetEnvironmentVariable("WOF_PREFS", Path.Combine(Path.GetTempPath(), "wof-test-prefs.txt"));
-			Scenes.Register();
-			registered = true;
-		}
 		Input.touchSupported = touch;
 		Time.timeScale = 1;
 		Application.LoadLevel(scene);
