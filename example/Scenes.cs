@@ -65,13 +65,13 @@ public static class Scenes
 		Label("LabelQuit", quit, 0, 0, "Quit", 32);
 
 		GameObject indiegogo = Button("ButtonIndiegogo", UIObj("IndiegogoAnchor", ui, 1770, 700), 0, 0, "ButtonIndiegogo", 300, 120);
-		indiegogo.AddComponent<ButtonURL>().url = "http://www.indiegogo.com/projects/wof";
+		indiegogo.AddComponent<ButtonURL>().url = "http://example.com/indiegogo";
 		indiegogo.AddComponent<WidgetHide>().hideDirection = WidgetHide.HideDirection.RIGHT;
 		m.indiegogoButton = indiegogo;
 
 		GameObject bar = UIObj("SocialButtonBar", ui, 1620, 60);
 		bar.AddComponent<WidgetHide>().hideDirection = WidgetHide.HideDirection.DOWN;
-		string[] links = { "Facebook", "http://www.facebook.com/wofgame", "Twitter", "http://twitter.com/wofgame", "Youtube", "http://www.youtube.com/wofgame" };
+		string[] links = { "Facebook", "http://example.com/facebook", "Twitter", "http://example.com/twitter", "Youtube", "http://example.com/youtube" };
 		for (int i = 0; i < links.Length; i += 2) {
 			GameObject b = Button("Button" + links[i], bar, (i / 2 - 1) * 110, 0, "Button" + links[i], 100, 100);
 			b.AddComponent<ButtonURL>().url = links[i + 1];

@@ -111,8 +111,8 @@ public class MenuAndManagerTests : IDisposable
 		Assert.Equal(-1f, controls.speed);
 
 		string printed = Game.Output(() => { Click("ButtonFacebook"); Click("ButtonIndiegogo"); });
-		Assert.Contains("ExternalEval: window.open('http://www.facebook.com/wofgame')", printed);
-		Assert.Contains("ExternalEval: window.open('http://www.indiegogo.com/projects/wof')", printed);
+		Assert.Contains("ExternalEval: window.open('http://example.com/facebook')", printed);
+		Assert.Contains("ExternalEval: window.open('http://example.com/indiegogo')", printed);
 
 		try {
 			Click("ButtonQuit");
