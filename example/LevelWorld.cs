@@ -301,7 +301,7 @@ public static class LevelWorld
 		ParticleSystem smoke = Trail(go, "SmokeTrail"), uwSmoke = Trail(go, "BubbleTrail");
 		return Pool(Add<ProjectileRocket>(go, "damage", 3, "speed", new Vector2(800, 0), "impactSounds", Snds("RocketHit"), "disappearAnim", "",
 			"explosion", Boom, "_fireSprite", fire.GetComponent<tk2dSprite>(), "_rocketSprite", body.GetComponent<tk2dSprite>(),
-			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Snd("RocketExplosion", 1)), 4);
+			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Snd("RocketExplosion", 1)), 8);
 	}
 
 	static ParticleSystem Trail(GameObject parent, string name)
@@ -336,6 +336,8 @@ public static class LevelWorld
 		// The explosion's pool comes before the rocket's: a rocket looks it up in its Awake.
 		Boom = Particle<Explosion>("RocketExplosion", "Blowup", 220, 4, Vector3.zero, Vector3.zero, false, "uw_explosion:8:16:once", "explosion:8:16:once");
 		Bubbles = Particle<SimpleParticle>(WofS.RISING_BUBBLES, null, 40, 60, new Vector3(-10, 60, 0), new Vector3(10, 120, 0), true, "bubbles_a:6:8:once", "bubbles_b:6:8:once");
+		// Bubbles switched on without a Reset (the chest's) play their first clip by themselves.
+		Bubbles.GetComponent<tk2dSpriteAnimator>().playAutomatically = true;
 		Particle<SimpleParticle>(WofS.RISING_ASHES, null, 30, 60, new Vector3(-20, 20, 0), new Vector3(20, 60, 0), true, "ashes_a:6:8:once", "ashes_b:6:8:once");
 		Particle<SimpleParticle>(WofS.ICE_SHARDS, null, 120, 5, Vector3.zero, Vector3.zero, false, "shards:6:12:once");
 		Particle<SimpleParticle>("BulletImpact", null, 40, 16, Vector3.zero, Vector3.zero, false, "impact:4:20:once");

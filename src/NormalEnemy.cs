@@ -239,6 +239,7 @@ public abstract class NormalEnemy : Enemy
 	
 	protected void Transmute ()
 	{	
+		Die(null);
 		PlaySound(transmutationSound);
 		
 		// Hides only the sprite child; the transmuted object takes its place at the same pose.
