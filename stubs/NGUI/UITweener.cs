@@ -22,8 +22,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor;
 	float mDir = 1f;
 
-	public float tweenFactor { get { return mFactor; } }
-
 	void Update()
 	{
 		float dt = Time.unscaledDeltaTime;

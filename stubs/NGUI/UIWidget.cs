@@ -25,8 +25,8 @@ public class UISprite : UIWidget
 
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-	public enum Effect { None, Shadow, Outline }
+	public enum Overflow { ShrinkContent, ResizeFreely }
+	public enum Effect { None, Outline }
 
 	[SerializeField] string mText = "";
 	public UIFont bitmapFont;

@@ -10,12 +10,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public class AnimationClip : Object
     {
         public WrapMode wrapMode;
-        public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
     }
@@ -25,7 +24,7 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public string name;
-        public float speed = 1f, time, weight = 1f;
+        public float speed = 1f, time;
         public bool enabled;
         public WrapMode wrapMode;
         public float length { get { return clip.length; } }
@@ -43,7 +42,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-        public int GetClipCount() { return states.Count; }
         public void AddClip(AnimationClip c, string newName)
         {
             states.RemoveAll(s => s.name == newName);
@@ -72,7 +70,6 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 
         void EngineHost.ITick.Tick(float dt)
         {
@@ -90,7 +87,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour, EngineHost.ITick
     {
-        [Serializable] class State { public string name; public float length; public bool loop; }
+        [Serializable] class State { public string name; public float length; }
         [Serializable] class Transition { public string trigger, to; }
         List<State> states = new List<State>();
         List<Transition> transitions = new List<Transition>();
@@ -99,9 +96,9 @@ namespace UnityEngine
         float stateTime;
         public float speed = 1f;
 
-        // Host configuration (and CurrentStateName): the first state added is the entry state;
+        // Host configuration: the first state added is the entry state;
         // transitions are from any state.
-        public void AddState(string name, float length, bool loop = false) { states.Add(new State { name = name, length = length, loop = loop }); }
+        public void AddState(string name, float length, bool loop = false) { states.Add(new State { name = name, length = length }); }
         public void AddTransition(string trigger, string toState) { transitions.Add(new Transition { trigger = trigger, to = toState }); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
@@ -112,14 +109,12 @@ namespace UnityEngine
             stateTime = normalizedTime * states[i].length;
         }
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
-        public string CurrentStateName { get { return states.Count == 0 ? null : states[current].name; } }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (states.Count == 0) return default(AnimatorStateInfo);
             State s = states[current];
-            return new AnimatorStateInfo(s.name, s.length > 0f ? stateTime / s.length : 0f, s.length, s.loop);
+            return new AnimatorStateInfo(s.name, s.length > 0f ? stateTime / s.length : 0f);
         }
 
         void EngineHost.ITick.Tick(float dt)
@@ -140,13 +135,11 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         readonly string stateName;
-        internal AnimatorStateInfo(string name, float normalizedTime, float length, bool loop)
+        internal AnimatorStateInfo(string name, float normalizedTime)
         {
-            stateName = name; this.normalizedTime = normalizedTime; this.length = length; this.loop = loop;
+            stateName = name; this.normalizedTime = normalizedTime;
         }
         public float normalizedTime { get; }
-        public float length { get; }
-        public bool loop { get; }
         public bool IsName(string name) { return stateName != null && (name == stateName || name.EndsWith("." + stateName)); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static int loadedLevel { get; internal set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
         public static void LoadLevel(int index) { EngineHost.RequestLoad(index, null); }
         public static void LoadLevel(string name) { EngineHost.RequestLoad(-1, name); }
         public static void Quit() { EngineHost.Quit(); }
@@ -24,7 +23,6 @@ namespace UnityEngine
     {
         internal static double now, levelStart;
         internal static bool inFixed;
-        static double real;
         static float frameDelta;
 
         public static float timeScale { get; set; } = 1f;
@@ -32,15 +30,12 @@ namespace UnityEngine
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)real; } }
-        public static float time { get { return (float)now; } }
         public static float timeSinceLevelLoad { get { return (float)(now - levelStart); } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float realSeconds)
         {
             unscaledDeltaTime = realSeconds;
-            real += realSeconds;
             frameDelta = Math.Min(realSeconds, maximumDeltaTime) * timeScale;
             now += frameDelta;
             frameCount++;
@@ -67,12 +62,10 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,6 +1,6 @@
 // Stand-in for Unity audio (nothing is heard): AudioClip is a name and a length; AudioSource keeps
 // its clip, loop and volume and reports isPlaying until the clip's length has passed in scaled time
-// since Play (always while looping); Pause freezes the position for UnPause. playOnAwake plays
+// since Play (always while looping); Pause silences it until the next Play. playOnAwake plays
 // the clip when the source first wakes (its object active at scene load or when added).
 namespace UnityEngine
 {
@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         readonly float len;
         public AudioClip(string name, float length) { this.name = name; len = length; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip(name, (float)lengthSamples / frequency); }
         public float length { get { return len; } }
     }
 
@@ -26,6 +25,5 @@ namespace UnityEngine
         public void Play() { playing = clip != null; paused = false; start = Time.now; }
         public void Stop() { playing = paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.now; } }
-        public void UnPause() { if (paused) { paused = false; start += Time.now - pausedAt; } }
     }
 }

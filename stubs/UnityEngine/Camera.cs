@@ -16,7 +16,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic = true;
-        public float orthographicSize = 540f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float orthographicSize = 540f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 
         public static Camera main
         {
@@ -27,8 +27,6 @@ namespace UnityEngine
         }
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
         float PixelsPerUnit { get { return Screen.height * 0.5f / orthographicSize; } }
 
@@ -46,9 +44,7 @@ namespace UnityEngine
             return t.position + t.rotation * new Vector3((p.x - Screen.width * 0.5f) / s, (p.y - Screen.height * 0.5f) / s, p.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(ViewportToScreenPoint(v)); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
         public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
     }
 
     public static class GeometryUtility

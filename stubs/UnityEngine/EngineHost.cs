@@ -1,8 +1,8 @@
 // Stand-in for the Unity player loop (the host side of the engine). The host registers scene
 // builders and calls Frame once per frame; Frame runs Start, fixed steps (FixedUpdate + physics),
-// Update, Invoke timers, coroutines, animation, LateUpdate, OnGUI, end-of-frame destroys and a
-// pending level load. Messages are found by name on the script's type or its base types (any
-// visibility, most derived first) and exceptions they throw are printed so the frame goes on.
+// Update, Invoke timers, coroutines, animation, LateUpdate, OnGUI and a pending level load.
+// Messages are found by name on the script's type or its base types (any visibility, most derived
+// first) and exceptions they throw are printed so the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static readonly List<Component> tickers = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly List<(Object o, double at)> doomed = new List<(Object, double)>();
         static readonly List<Behaviour> pending = new List<Behaviour>();
         static readonly List<GameObject> scenePrefabs = new List<GameObject>();
         static readonly Dictionary<(Type, string), Msg[]> cache = new Dictionary<(Type, string), Msg[]>();
@@ -86,9 +85,6 @@ namespace UnityEngine
                 foreach (Component t in tickers.ToArray()) if (Live(t) && ((Behaviour)t).en) ((ITick)t).Tick(Time.deltaTime);
                 Each("LateUpdate");
                 Each("OnGUI");
-                var due = doomed.FindAll(d => d.at <= Time.now);
-                doomed.RemoveAll(d => d.at <= Time.now);
-                foreach (var d in due) DestroyNow(d.o);
                 Input.EndFrame();
                 Cleanup();
             } finally {
@@ -263,26 +259,6 @@ namespace UnityEngine
         }
 
         // ---- destruction ----
-        internal static void Destroy(Object o, float t)
-        {
-            if ((object)o != null) doomed.Add((o, Time.now + t));
-        }
-
-        static void DestroyNow(Object o)
-        {
-            if (o.destroyed) return;
-            if (o is GameObject g) {
-                Kill(g);
-                Transform p = g.transform.par;
-                if (p != null) { p.kids.Remove(g.transform); g.transform.par = null; }
-            } else if (o is Transform) {
-                Debug.LogError("Destroying the transform component is not allowed.");
-            } else if (o is Component c) {
-                KillComponent(c);
-                c.go.comps.Remove(c);
-            } else o.destroyed = true;
-        }
-
         static void Kill(GameObject g)
         {
             if (g.destroyed) return;
@@ -317,7 +293,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray()) Kill(g);
             foreach (GameObject g in scenePrefabs) Kill(g);
             scenePrefabs.Clear();
-            coroutines.Clear(); invokes.Clear(); doomed.Clear(); pending.Clear(); Physics.contacts.Clear();
+            coroutines.Clear(); invokes.Clear(); pending.Clear(); Physics.contacts.Clear();
             Cleanup();
             Application.loadedLevel = s.index;
             Application.loadedLevelName = s.name;

@@ -11,9 +11,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -33,7 +30,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly HashSet<string> held = new HashSet<string>();
-        static HashSet<string> down = new HashSet<string>(), up = new HashSet<string>(), nextDown = new HashSet<string>(), nextUp = new HashSet<string>();
+        static HashSet<string> down = new HashSet<string>(), nextDown = new HashSet<string>();
         static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         static List<Touch> touchList = new List<Touch>(), nextTouches = new List<Touch>();
         static bool mouseUp, nextMouseUp;
@@ -45,20 +42,16 @@ namespace UnityEngine
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return down.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return up.Contains(buttonName); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static Touch[] touches { get { return touchList.ToArray(); } }
-        public static int touchCount { get { return touchList.Count; } }
-        public static Touch GetTouch(int index) { return touchList[index]; }
 
         // Host setters.
         public static void SetAxis(string name, float v) { axes[name] = v; }
         public static void SetButton(string name, bool isHeld)
         {
             if (isHeld) { if (held.Add(name)) nextDown.Add(name); }
-            else if (held.Remove(name)) nextUp.Add(name);
+            else held.Remove(name);
         }
         public static void PressKey(KeyCode k) { nextKeys.Add(k); }
         public static void SetMousePosition(Vector3 p) { mousePosition = p; }
@@ -67,10 +60,10 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            Swap(ref down, ref nextDown); Swap(ref up, ref nextUp); Swap(ref keys, ref nextKeys); Swap(ref touchList, ref nextTouches);
+            Swap(ref down, ref nextDown); Swap(ref keys, ref nextKeys); Swap(ref touchList, ref nextTouches);
             mouseUp = nextMouseUp; nextMouseUp = false;
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); keys.Clear(); touchList.Clear(); mouseUp = false; }
+        internal static void EndFrame() { down.Clear(); keys.Clear(); touchList.Clear(); mouseUp = false; }
         static void Swap<T>(ref T a, ref T b) { T t = a; a = b; b = t; }
     }
 }

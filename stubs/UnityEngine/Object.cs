@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Object: names, Unity's null semantics for destroyed objects (== null and
-// bool), end-of-frame Destroy, and Instantiate, which copies a whole GameObject hierarchy with its
-// components; serialized-like fields that point inside the copied hierarchy are pointed at the copies.
+// bool), and Instantiate, which copies a whole GameObject hierarchy with its components;
+// serialized-like fields that point inside the copied hierarchy are pointed at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,13 +12,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int ids;
-        int id = ++ids;
         string nm;
         internal bool destroyed;
 
         public virtual string name { get { return nm; } set { nm = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static bool operator ==(Object a, Object b)
@@ -29,17 +26,13 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return o != null; }
 
-        public static void Destroy(Object obj, float t = 0f) { EngineHost.Destroy(obj, t); }
-
-        public static Object Instantiate(Object original) { return Clone(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
         static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (!(original is GameObject) && !(original is Component)) { Object o = (Object)original.MemberwiseClone(); o.id = ++ids; return o; }
+            if (!(original is GameObject) && !(original is Component)) return (Object)original.MemberwiseClone();
             GameObject root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var pairs = new List<Component>();

@@ -13,9 +13,9 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezePosition = 14, FreezeRotation = 112
     }
 
     public static class Physics
@@ -55,8 +55,8 @@ namespace UnityEngine
             Vector3 n = hi.x - lo.x <= hi.y - lo.y
                 ? new Vector3(Mathf.Sign(ba.center.x - bb.center.x), 0f, 0f)
                 : new Vector3(0f, Mathf.Sign(ba.center.y - bb.center.y), 0f);
-            EngineHost.Notify(ga, "OnCollisionEnter", new Collision(gb, b, rb, new ContactPoint(point, n, a, b)));
-            EngineHost.Notify(gb, "OnCollisionEnter", new Collision(ga, a, ra, new ContactPoint(point, -n, b, a)));
+            EngineHost.Notify(ga, "OnCollisionEnter", new Collision(gb, new ContactPoint(point, n)));
+            EngineHost.Notify(gb, "OnCollisionEnter", new Collision(ga, new ContactPoint(point, -n)));
         }
 
         // World axis-aligned box around a box given in the transform's local space.
@@ -154,30 +154,22 @@ namespace UnityEngine
         public override Bounds bounds { get { return Physics.WorldBox(transform, new Bounds(center, size)); } }
     }
 
-    public class FixedJoint : Component
-    {
-        public Rigidbody connectedBody;
-    }
+    public class FixedJoint : Component { }
 
     public struct ContactPoint
     {
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider self, Collider other) { this.point = point; this.normal = normal; thisCollider = self; otherCollider = other; }
+        internal ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
         public Vector3 point { get; }
         public Vector3 normal { get; }
-        public Collider thisCollider { get; }
-        public Collider otherCollider { get; }
     }
 
     public class Collision
     {
-        internal Collision(GameObject go, Collider other, Rigidbody body, ContactPoint contact)
+        internal Collision(GameObject go, ContactPoint contact)
         {
-            gameObject = go; collider = other; rigidbody = body; contacts = new[] { contact };
+            gameObject = go; contacts = new[] { contact };
         }
         public GameObject gameObject { get; }
-        public Collider collider { get; }
-        public Rigidbody rigidbody { get; }
-        public Transform transform { get { return gameObject.transform; } }
         public ContactPoint[] contacts { get; }
     }
 }

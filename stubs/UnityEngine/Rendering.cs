@@ -51,14 +51,11 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     // Emitting while playing with emission on; once emission stops its particles live startLifetime
@@ -76,9 +73,6 @@ namespace UnityEngine
             playing = play; emission = emit;
         }
         public bool enableEmission { get { return emission; } set { Set(playing, value); } }
-        public bool isPlaying { get { return playing; } }
-        public void Play() { Set(true, emission); }
-        public void Stop() { Set(false, emission); }
         public void Clear() { stoppedAt = double.NegativeInfinity; }
         public bool IsAlive(bool withChildren = true) { return Emitting || Time.now - stoppedAt < startLifetime; }
     }

@@ -39,7 +39,6 @@ namespace UnityEngine
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Transform parent { get { return par; } set { SetParent(value, true); } }
-        public Transform root { get { return par == null ? this : par.root; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
         public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
@@ -58,18 +57,6 @@ namespace UnityEngine
             EngineHost.Reparented(go, wasActive);
         }
 
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/')) {
-                Transform next = null;
-                foreach (Transform k in t.kids) if (k.name == part) { next = k; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
-
         static Vector3 Div(Vector3 a, Vector3 b)
         {
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
@@ -84,8 +71,6 @@ namespace UnityEngine
             Vector3 v = par == null ? p : par.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (v - lp), ls);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 v) { Translate(v, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }

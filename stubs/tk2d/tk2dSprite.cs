@@ -21,8 +21,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 	public bool IsValidSpriteId(int id) { return id >= 0 && id < Count && spriteDefinitions[id] != null; }
 
-	public int GetSpriteIdByName(string name) { return GetSpriteIdByName(name, 0); }
-
 	public int GetSpriteIdByName(string name, int defaultValue)
 	{
 		for (int i = 0; i < Count; i++)

@@ -59,7 +59,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public bool Playing { get { return playing; } }
 
 	public bool IsPlaying(string name) { return playing && currentClip != null && currentClip.name == name; }
-	public bool IsPlaying(tk2dSpriteAnimationClip clip) { return playing && clip != null && currentClip == clip; }
 
 	public tk2dSpriteAnimationClip GetClipByName(string name) { return library != null ? library.GetClipByName(name) : null; }
 
