@@ -18,10 +18,11 @@ public static class Game
 		Scenes.Register();
 	}
 
-	/// <summary>Loads a scene as the start does; the PlayerPrefs file starts empty once per run.</summary>
+	/// <summary>Loads a scene as the start does; the PlayerPrefs file starts empty once per run, the mouse at the corner.</summary>
 	public static void Load(string scene, bool touch = false)
 	{
 		Input.touchSupported = touch;
+		Input.SetMousePosition(Vector3.zero);
 		Time.timeScale = 1;
 		Application.LoadLevel(scene);
 		Run(0.1f);

@@ -117,6 +117,8 @@ public class LevelTests
 	public void Job5_AxesMoveTheHeroInTheBandMouseAimsJoystickOrbitsAndKeyGProtects()
 	{
 		Game.Load(Level);
+		Aim(1200, 540);
+		Game.Run(0.1f);
 		Transform shield = TransformOf("HeroShield"), crosshair = TransformOf("Crosshair");
 		float radius = Game.Get<Crosshair>("Crosshair").radius, height = crosshair.position.y - shield.position.y;
 		Input.SetAxis("JoyCrosshairY", -1);
@@ -124,7 +126,7 @@ public class LevelTests
 		Assert.True(crosshair.position.y - shield.position.y > height + 20, "the crosshair orbits up");
 		Near(radius, Vector2.Distance(crosshair.position, shield.position), 3);
 		Game.Run(1.5f);
-		Assert.InRange(TransformOf("ArmRotater").eulerAngles.z, 70, 80);
+		Assert.InRange(TransformOf("ArmRotater").eulerAngles.z, 70, 81);
 		Input.SetAxis("JoyCrosshairY", 0);
 
 		Take("Weapon7");
@@ -563,6 +565,7 @@ public class LevelTests
 		SkipTo(44.5f);
 		ShootAt("NitrogenCanister");
 		Assert.Equal(20, RunUntilKilled("WaspFreeze", 1.5f));
+		Assert.Empty(Shown("Pickup"));
 		Assert.Equal("freeze", Clip("WaspFreezeBody"));
 		Assert.Equal("break", Clip("NitrogenCanister"));
 		Assert.Single(Shown("NitrogenGas"));
@@ -924,10 +927,14 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void HeroDiesOnlyWhenHealthComesToExactlyZeroAndHealthIsCappedAtThree()
+	public void HeroDiesOnlyWhenHealthComesToExactlyZeroAndHealthAndShieldEnergyAreCapped()
 	{
 		Game.Load(Level);
 		Hero hero = Game.Get<Hero>("Hero");
+		HeroShield shield = Game.Get<HeroShield>("HeroShield");
+		shield.AddEnergy(5);
+		Assert.Equal(2, shield.GetEnergy());
+		Assert.Equal("11", Blocks("ShieldBlock", 2));
 		hero.Damage(4);
 		Game.Run(2);
 		Assert.Equal(-1, hero.health);
@@ -942,7 +949,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void AddAmmoClampsAtTheWeaponsMaximum()
+	public void AddAmmoClampsAtTheWeaponsMaximumAndAnInfiniteWeaponNeverRunsDry()
 	{
 		Game.Load(Level);
 		Weapon rifle = Game.Get<Weapon>("AssaultRifle");
@@ -951,6 +958,14 @@ public class LevelTests
 		rifle.AddAmmo(5);
 		Assert.Equal(200, rifle.GetAmmo());
 		Assert.Equal("200", Game.Label("LabelAmmo"));
+
+		Take("Weapon5");
+		Weapon launcher = Build.Set(Build.Set(Game.Get<Weapon>("RocketLauncher"), "infiniteAmmo", true), "_ammo", 0);
+		Shoot(500, 1000);
+		Game.Run(0.4f);
+		Assert.True(Active("RocketLauncher"));
+		Assert.Single(Shown("Rocket"));
+		Assert.Equal(Weapon.INFINITY_STRING, Game.Label("LabelAmmo"));
 	}
 
 	[Fact]

@@ -127,16 +127,21 @@ public class MenuAndManagerTests : IDisposable
 		Assert.Equal(Level, Application.loadedLevelName);
 	}
 
+	static void PressPause()
+	{
+		Input.SetButton("Pause", true);
+		Game.Run(0.05f);
+		Input.SetButton("Pause", false);
+		Game.Run(0.5f);
+	}
+
 	[Fact]
 	public void Job16_PauseStopsTimeAndSoundsShowsTheMenuResumeRetryAndMenuButtonsWork()
 	{
 		Game.Load(Level);
 		AudioClip music = Sound("PauseTestMusic", 60);
 		WofAudioManager.PlaySound(music);
-		Input.SetButton("Pause", true);
-		Game.Run(0.05f);
-		Input.SetButton("Pause", false);
-		Game.Run(0.5f);
+		PressPause();
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(0.2f, WidgetAlpha("FadeQuad"), 2);
 		Assert.False(WofAudioManager.IsPlaying(music));
@@ -157,6 +162,11 @@ public class MenuAndManagerTests : IDisposable
 		Click("ButtonPause");
 		Game.Run(0.4f);
 		Assert.Equal(0f, Time.timeScale);
+		PressPause();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Game.Find("PauseMenu").activeSelf);
+		Click("ButtonPause");
+		Game.Run(0.4f);
 		Click("ButtonRetry");
 		Game.Run(0.1f);
 		Assert.Equal(1f, Time.timeScale);
