@@ -91,42 +91,16 @@ public static class Build
 
 	public static tk2dSprite Sprite(GameObject go, string spriteName, float w = 64, float h = 64)
 	{
+		return Sprite<tk2dSprite>(go, spriteName, w, h);
+	}
+
+	public static T Sprite<T>(GameObject go, string spriteName, float w, float h) where T : tk2dBaseSprite
+	{
 		if (go.GetComponent<MeshRenderer>() == null) go.AddComponent<MeshRenderer>();
-		tk2dSprite s = go.GetComponent<tk2dSprite>() ?? go.AddComponent<tk2dSprite>();
+		T s = go.GetComponent<T>() ?? go.AddComponent<T>();
 		SpriteId(spriteName, w, h);
 		s.SetSprite(Collection, spriteName);
 		return s;
-	}
-
-	// An animator with named clips, each "name[:frames[:fps[:once]]]" (defaults 1 frame, 12 fps, loop).
-	// Frame i shows sprite "name/i" (the size of the object's sprite). The first clip is the default.
-	public static tk2dSpriteAnimator Anim(GameObject go, params string[] clipSpecs)
-	{
-		tk2dSprite sprite = go.GetComponent<tk2dSprite>();
-		Vector3 size = sprite != null ? sprite.GetUntrimmedBounds().size : new Vector3(64, 64, 0);
-		if (sprite == null) sprite = Sprite(go, clipSpecs[0].Split(':')[0] + "/0");
-		tk2dSpriteAnimation lib = go.AddComponent<tk2dSpriteAnimation>();
-		var clips = new List<tk2dSpriteAnimationClip>();
-		foreach (string spec in clipSpecs) {
-			string[] p = spec.Split(':');
-			int n = p.Length > 1 ? int.Parse(p[1]) : 1;
-			var clip = new tk2dSpriteAnimationClip();
-			clip.name = p[0];
-			clip.fps = p.Length > 2 ? float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) : 12;
-			clip.wrapMode = p.Length > 3 && p[3] == "once" ? tk2dSpriteAnimationClip.WrapMode.Once : tk2dSpriteAnimationClip.WrapMode.Loop;
-			clip.frames = new tk2dSpriteAnimationFrame[n];
-			for (int i = 0; i < n; i++) {
-				clip.frames[i] = new tk2dSpriteAnimationFrame();
-				clip.frames[i].spriteCollection = Collection;
-				clip.frames[i].spriteId = SpriteId(p[0] + "/" + i, size.x, size.y);
-			}
-			clips.Add(clip);
-		}
-		lib.clips = clips.ToArray();
-		tk2dSpriteAnimator anim = go.AddComponent<tk2dSpriteAnimator>();
-		anim.Library = lib;
-		anim.DefaultClipId = 0;
-		return anim;
 	}
 
 	public static AudioClip Clip(string name, float length = 0.5f)

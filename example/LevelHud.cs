@@ -46,7 +46,7 @@ public static class LevelHud
 
 		WofUIManager hud = Obj("UIManager", managers).AddComponent<WofUIManager>();
 		hud.hero = hero;
-		hud.shield = Find("HeroShield").GetComponent<HeroShield>();
+		hud.shield = hero.shield;
 
 		// Hero UI: bars at the top left, score and cash at the top right, the swap button at the bottom left.
 		GameObject heroUI = Obj("HeroUI", ui);
@@ -60,8 +60,7 @@ public static class LevelHud
 		for (int i = 0; i < 3; i++) UISpr("HealthBlock" + (i + 1), health, i * 50, 0, "HealthBlock", 40, 40);
 		GameObject shieldBar = Obj("ShieldBar", topLeft, 60, -115);
 		hud.uiShieldBar = shieldBar.AddComponent<UIRepeatProgressBar>();
-		int energy = hud.shield != null ? hud.shield.maxEnergy : 3;
-		for (int i = 0; i < energy; i++) UISpr("ShieldBlock" + (i + 1), shieldBar, i * 50, 0, "ShieldBlock", 40, 40);
+		for (int i = 0; i < hud.shield.maxEnergy; i++) UISpr("ShieldBlock" + (i + 1), shieldBar, i * 50, 0, "ShieldBlock", 40, 40);
 		GameObject will = Obj("WillBar", topLeft, 240, -170);
 		UISpr("WillBarBack", will, 0, 0, "WillBarBack", 400, 30);
 		UIFillProgressBar willBar = will.AddComponent<UIFillProgressBar>();
@@ -108,7 +107,7 @@ public static class LevelHud
 
 		// The drop-down of the other weapons: one button per weapon but the held one, parked off the left edge.
 		GameObject dropDown = UIObj("ButtonsWeaponDropDown", ui, 150, 880);
-		int buttons = Mathf.Max(1, hero.GetWeaponStash().Count - 1);
+		int buttons = Mathf.Max(1, stash.Count - 1);
 		for (int i = 0; i < buttons; i++) {
 			GameObject b = Button("WeaponDropDown" + (i + 1), dropDown, -270, 0, "WeaponDropDownBack", 200, 90);
 			WeaponDropDownButton wb = b.AddComponent<WeaponDropDownButton>();

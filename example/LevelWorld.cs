@@ -34,7 +34,7 @@ public static class LevelWorld
 	static T Add<T>(GameObject go, params object[] fields) where T : Component
 	{
 		T c = go.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+		SetAll(c, fields);
 		return c;
 	}
 
@@ -46,7 +46,8 @@ public static class LevelWorld
 		return go;
 	}
 
-	// Like Build.Anim, but the frame sprites are named "look_clip/i" so each creature keeps its size.
+	// An animator with named clips, each "name[:frames[:fps[:once]]]" (defaults 1 frame, 12 fps, loop;
+	// the first is the default); frame i shows sprite "look_clip/i", so each creature keeps its size.
 	static tk2dSpriteAnimator Anim(GameObject go, string look, float w, float h, params string[] specs)
 	{
 		if (go.GetComponent<tk2dSprite>() == null) Sprite(go, look + "_" + specs[0].Split(':')[0] + "/0", w, h);
@@ -72,21 +73,10 @@ public static class LevelWorld
 		return a;
 	}
 
-	static tk2dClippedSprite Clipped(GameObject go, string sprite, float w, float h)
-	{
-		go.AddComponent<MeshRenderer>();
-		tk2dClippedSprite s = go.AddComponent<tk2dClippedSprite>();
-		SpriteId(sprite, w, h);
-		s.SetSprite(Collection, sprite);
-		return s;
-	}
-
-	static AudioClip Snd(string name, float length = 0.5f) { return Clip(name, length); }
-
 	static AudioClip[] Snds(params string[] names)
 	{
 		AudioClip[] a = new AudioClip[names.Length];
-		for (int i = 0; i < a.Length; i++) a[i] = Snd(names[i]);
+		for (int i = 0; i < a.Length; i++) a[i] = Clip(names[i]);
 		return a;
 	}
 
@@ -125,7 +115,7 @@ public static class LevelWorld
 		GameObject traveller = Obj("HeroTraveller");
 		Add<HeroTraveller>(traveller, "heroSpeed", new Vector3(TravelSpeed, 0, 0));
 		GameObject bounce = Obj("HeroBounce", traveller);
-		MakeAnimator(bounce, "HeroBounce:0.8:loop", "HeroDie:1.2");
+		MakeAnimator(bounce, "HeroBounce:0.8", "HeroDie:1.2");
 
 		heroGo = Obj("Hero", bounce, HeroX, LaneY, 0, "Hero");
 		Box(heroGo, 110, 170);
@@ -151,12 +141,12 @@ public static class LevelWorld
 			"crossHairSpriteAnim", Anim(cross, "crosshair", 64, 64, "pulse:4:8"), "speed", 900f);
 
 		Weapon[] stash = MakeWeapons(arm);
-		Hero hero = Add<Hero>(heroGo, "defaultWeapon", stash[0], "weaponStash", stash, "weaponSwapSound", Snd("WeaponSwap"),
+		Hero hero = Add<Hero>(heroGo, "defaultWeapon", stash[0], "weaponStash", stash, "weaponSwapSound", Clip("WeaponSwap"),
 			"heroArmFrontRotater", rotater, "heroArmFront", arm, "head", head.transform, "mount", mount.transform,
-			"crosshair", crosshair, "dieSound", Snd("HeroDie", 1.5f), "_damageGlow", new Color(1, 0.2f, 0.2f),
+			"crosshair", crosshair, "dieSound", Clip("HeroDie", 1.5f), "_damageGlow", new Color(1, 0.2f, 0.2f),
 			"_pickupGlow", new Color(1, 1, 0.4f), "_healthGlow", new Color(0.3f, 1, 0.3f));
 		hero.shield = Add<HeroShield>(shieldGo, "mHero", hero, "maxEnergy", 2, "impactGlow", new Color(0.4f, 0.8f, 1),
-			"shieldPowerOn", Snd("ShieldOn"), "shieldPowerOff", Snd("ShieldOff"), "shieldHit", Snd("ShieldHit"));
+			"shieldPowerOn", Clip("ShieldOn"), "shieldPowerOff", Clip("ShieldOff"), "shieldHit", Clip("ShieldHit"));
 
 		// HeroConfig and the parts it puts on the hero.
 		GameObject config = Obj("HeroConfig");
@@ -187,8 +177,8 @@ public static class LevelWorld
 		cross.SetActive(false);
 		T w = Add<T>(go, "continuousFire", continuous, "infiniteAmmo", false, "freeCrosshair", typeof(T) == typeof(GravityWeapon),
 			"crosshairRadius", 450f, "bigLightHudPreview", Tex(name + "Preview"), "smallDarkHudPreview", Tex(name + "PreviewSmall"),
-			"warmupSound", Snd(name + "Warmup"), "weaponSound", Snd(name + "Shot", continuous ? 1f : 0.3f),
-			"endFireSound", Snd(name + "End"), "shellSound", Snd("ShellDrop"), "swapSound", Snd(name + "Swap"),
+			"warmupSound", Clip(name + "Warmup"), "weaponSound", Clip(name + "Shot", continuous ? 1f : 0.3f),
+			"endFireSound", Clip(name + "End"), "shellSound", Clip("ShellDrop"), "swapSound", Clip(name + "Swap"),
 			"_weaponSprite", sprite, "_crosshair", cross.GetComponent<tk2dSprite>(), "maxAmmo", max, "startAmmo", start);
 		if (w is FiringWeapon) {
 			GameObject uw = Obj("MuzzleFlashUW", go, 70, 0), air = Obj("MuzzleFlashAir", go, 70, 0);
@@ -229,9 +219,9 @@ public static class LevelWorld
 	static GravityBeam GravityBeam(GameObject gun)
 	{
 		GameObject go = Obj("GravityBeam", gun);
-		tk2dClippedSprite ray = Clipped(Obj("BeamRay", go, 0, 0, -1), "BeamRay", 420, 40);
+		tk2dClippedSprite ray = Sprite<tk2dClippedSprite>(Obj("BeamRay", go, 0, 0, -1), "BeamRay", 420, 40);
 		GameObject snake = Obj("BeamSnakingRay");
-		Clipped(snake, "BeamSnakingRay", 420, 30);
+		Sprite<tk2dClippedSprite>(snake, "BeamSnakingRay", 420, 30);
 		global::Build.Prefab(snake);
 		GameObject end = Obj("BeamEnd", go, 0, 0, -2, "BeamEnd");
 		Box(end, 90, 90);
@@ -301,7 +291,7 @@ public static class LevelWorld
 		ParticleSystem smoke = Trail(go, "SmokeTrail"), uwSmoke = Trail(go, "BubbleTrail");
 		return Pool(Add<ProjectileRocket>(go, "damage", 3, "speed", new Vector2(800, 0), "impactSounds", Snds("RocketHit"), "disappearAnim", "",
 			"explosion", Boom, "_fireSprite", fire.GetComponent<tk2dSprite>(), "_rocketSprite", body.GetComponent<tk2dSprite>(),
-			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Snd("RocketExplosion", 1)), 8);
+			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Clip("RocketExplosion", 1)), 8);
 	}
 
 	static ParticleSystem Trail(GameObject parent, string name)
@@ -378,7 +368,7 @@ public static class LevelWorld
 		d.glowEnabled = glow;
 		d.isBounceAnim = bounce;
 		d.pickupValue = value;
-		d.pickupSound = Snd(sound);
+		d.pickupSound = Clip(sound);
 		return d;
 	}
 
@@ -423,7 +413,7 @@ public static class LevelWorld
 			Set(e, "stuckerOffset", new Vector3(0, -30, 0));
 			Set(e, "transmuteObject", Debris);
 			foreach (string s in new[] { "fireSound", "bulletDieSound", "iceBreakDieSound", "sliceDieSound", "friedDieSound", "impaleDieSound", "abyssDragSound", "transmutationSound" })
-				Set(e, s, Snd(look + "_" + s));
+				Set(e, s, Clip(look + "_" + s));
 		}
 		return e;
 	}
@@ -590,7 +580,7 @@ public static class LevelWorld
 		tk2dSpriteAnimator burstAnim = Anim(burst, "anemoneburst", 360, 300, "burst:8:16:once");
 		Interactive<LightningBurst>(burst, "Anemone Zap!", 25);
 		burst.SetActive(false);
-		Interactive<Anemone>(go, "Anemone!", 15, "anemoneBody", body.GetComponent<tk2dSprite>(), "lightningBurstAnim", burstAnim, "lightningSound", Snd("Lightning"));
+		Interactive<Anemone>(go, "Anemone!", 15, "anemoneBody", body.GetComponent<tk2dSprite>(), "lightningBurstAnim", burstAnim, "lightningSound", Clip("Lightning"));
 	}
 
 	static void FloorMoray(float x)
@@ -602,7 +592,7 @@ public static class LevelWorld
 		Box(head, 140, 80);
 		tk2dSpriteAnimator tongue = Anim(Obj("MorayTongue", go, 60, 10, -1), "moraytongue", 60, 20, "wiggle:2:6");
 		Interactive<FloorMoray>(go, "Moray Munch!", 30, "morayHead", headAnim, "morayTongue", tongue, "tongueDisappearOffset", new Vector3(0, -60, 0),
-			"burpOffset", new Vector3(0, 90, 0), "burpDelay", 1f, "morayEatSound", Snd("MorayEat"));
+			"burpOffset", new Vector3(0, 90, 0), "burpDelay", 1f, "morayEatSound", Clip("MorayEat"));
 	}
 
 	static void Impaler(float x)
@@ -634,7 +624,7 @@ public static class LevelWorld
 		GameObject go = Spr(name, anchor, 0, y - anchor.transform.position.y, "Crusher", 160, 120, Tags.Crusher);
 		Box(go, 150, 110);
 		Body(go, false, false);
-		Interactive<Crusher>(go, "Crushed!", 40, "detachSound", Snd("CrusherDetach"), "impactSound", Snd("CrusherImpact"));
+		Interactive<Crusher>(go, "Crushed!", 40, "detachSound", Clip("CrusherDetach"), "impactSound", Clip("CrusherImpact"));
 	}
 
 	static Explosive Explosive(string name, GameObject parent, float x, float y)
@@ -642,7 +632,7 @@ public static class LevelWorld
 		GameObject go = Spr(name, parent, x, y, "ExplosiveBarrel", 90, 90, Tags.Blowup);
 		Box(go, 80, 80);
 		return Interactive<Explosive>(go, "Kaboom!", 30, "uwExplosion", Boom, "explosionForce", 500f, "explosionRadius", 300f,
-			"floatSpeed", new Vector3(0, 3, 0), "explosionSound", Snd("Explosion", 1));
+			"floatSpeed", new Vector3(0, 3, 0), "explosionSound", Clip("Explosion", 1));
 	}
 
 	static void MineChain(float x)
@@ -678,7 +668,7 @@ public static class LevelWorld
 		Spr("CanisterTether", go, 0, 140, "CanisterTether", 10, 160);
 		tk2dSpriteAnimator a = Anim(go, "canister", 60, 120, "canister_idle:1", "break:5:15:once");
 		Box(go, 60, 120);
-		Add<NitrogenCanister>(go, "nitrogenExplosion", NitrogenGas, "mainAnim", a, "gasSound", Snd("NitrogenGas", 1));
+		Add<NitrogenCanister>(go, "nitrogenExplosion", NitrogenGas, "mainAnim", a, "gasSound", Clip("NitrogenGas", 1));
 	}
 
 	static void Chest(float x)
@@ -686,7 +676,7 @@ public static class LevelWorld
 		GameObject go = Obj("Chest", null, x, FloorTop + 60);
 		Anim(go, "chest", 140, 100, "chest_idle:1", "chest_break:6:15:once");
 		Box(go, 130, 90);
-		Add<Chest>(go, "bubble", Bubbles, "_coinAppearOffset", new Vector3(0, 150, 0), "_coinDispersion", new Vector2(60, 30), "breakSound", Snd("ChestBreak"));
+		Add<Chest>(go, "bubble", Bubbles, "_coinAppearOffset", new Vector3(0, 150, 0), "_coinDispersion", new Vector2(60, 30), "breakSound", Clip("ChestBreak"));
 	}
 
 	static void DropBox(string name, float x, float y, MonoBehaviour drop, string label)
@@ -700,13 +690,13 @@ public static class LevelWorld
 		tk2dSprite buoy = Spr(name + "Buoy", go, 0, 110, "box_float_01", 50, 60).GetComponent<tk2dSprite>();
 		SpriteId("box_float_02", 50, 60);
 		Add<DropBox>(go, "boxSprite", box, "labelSprite", labelSprite, "buoySprite", buoy, "_dropObjects", new[] { drop },
-			"_labels", new[] { label, label + "Broken" }, "boxBreakSound", Snd("BoxBreak"));
+			"_labels", new[] { label, label + "Broken" }, "boxBreakSound", Clip("BoxBreak"));
 	}
 
 	static void Boat(float x)
 	{
 		GameObject go = Spr("Boat", null, x, 1040, "Boat", 420, 120);
-		Add<Boat>(go, "mainSprite", go.GetComponent<tk2dSprite>(), "boatSound", Snd("BoatEngine", 3));
+		Add<Boat>(go, "mainSprite", go.GetComponent<tk2dSprite>(), "boatSound", Clip("BoatEngine", 3));
 	}
 
 	static void SlugShark(float x, float y)
@@ -771,7 +761,7 @@ public static class LevelWorld
 		Animator a = go.AddComponent<Animator>();
 		foreach (string spec in states) {
 			string[] p = spec.Split(':');
-			a.AddState(p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p.Length > 2);
+			a.AddState(p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
 		}
 		a.AddTransition("HeroDie", "HeroDie");
 		return a;

@@ -44,7 +44,7 @@ public static class Program
 
 	static GameObject Find(string name)
 	{
-		GameObject go = EngineHost.SceneObjects.FirstOrDefault(o => o != null && o.name == name);
+		GameObject go = Build.Find(name);
 		if (go == null) Console.WriteLine("no object named " + name + " in the scene");
 		return go;
 	}

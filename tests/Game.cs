@@ -18,11 +18,10 @@ public static class Game
 		Scenes.Register();
 	}
 
-	/// <summary>Loads a scene as the start does; the PlayerPrefs file starts empty once per run, the mouse at the corner.</summary>
+	/// <summary>Loads a scene as the start does; the PlayerPrefs file starts empty once per run.</summary>
 	public static void Load(string scene, bool touch = false)
 	{
 		Input.touchSupported = touch;
-		Input.SetMousePosition(Vector3.zero);
 		Time.timeScale = 1;
 		Application.LoadLevel(scene);
 		Run(0.1f);
@@ -35,7 +34,7 @@ public static class Game
 
 	public static GameObject Find(string name)
 	{
-		GameObject go = EngineHost.SceneObjects.FirstOrDefault(o => o != null && o.name == name);
+		GameObject go = Build.Find(name);
 		Assert.True(go != null, "no object " + name);
 		return go;
 	}
@@ -43,6 +42,17 @@ public static class Game
 	public static T Get<T>(string name) where T : Component
 	{
 		return Find(name).GetComponent<T>();
+	}
+
+	public static GameObject[] Shown(string name)
+	{
+		return EngineHost.SceneObjects.Where(o => o.name == name && o.activeInHierarchy).ToArray();
+	}
+
+	/// <summary>The texts the combo manager floats up: TextManager's pooled labels now shown.</summary>
+	public static string[] FloatingTexts()
+	{
+		return Shown("UILabel").Select(o => o.GetComponent<UILabel>().text).ToArray();
 	}
 
 	public static string Label(string name)

@@ -10,20 +10,19 @@ public class LevelTests
 {
 	const string Level = "Underwater0";
 
-	// Each test starts with the fire button up, nothing hovered and the axes at rest, whatever the
-	// last test left.
+	// Each test starts with the fire button up, the mouse in the corner, nothing hovered and the axes
+	// at rest, whatever the last test left.
 	public LevelTests()
 	{
 		Input.SetButton("Fire", false);
+		Input.SetMousePosition(Vector3.zero);
 		UICamera.hoveredObject = null;
 		foreach (string axis in new[] { "Horizontal", "Vertical", "VerticalJoy", "JoyCrosshairX", "JoyCrosshairY" }) Input.SetAxis(axis, 0);
 	}
 
 	static Transform TransformOf(string name) { return Game.Find(name).transform; }
 	static Vector3 OnScreen(string name) { return Camera.main.WorldToScreenPoint(TransformOf(name).position); }
-	static GameObject[] Shown(string name) { return EngineHost.SceneObjects.Where(o => o.name == name && o.activeInHierarchy).ToArray(); }
 	static string Clip(string name) { tk2dSpriteAnimator animator = Game.Get<tk2dSpriteAnimator>(name); return animator.CurrentClip == null ? null : animator.CurrentClip.name; }
-	static string[] FloatingTexts() { return Shown("UILabel").Select(o => o.GetComponent<UILabel>().text).ToArray(); }
 	static bool Active(string name) { return Game.Find(name).activeInHierarchy; }
 
 	static void Press(string button)
@@ -179,8 +178,8 @@ public class LevelTests
 		Game.Run(0.5f);
 		ObjectPool<MonoBehaviour> bullets = ObjectPoolManager.GetPool("RifleBullet");
 		Trigger(1500, 700);
-		GameObject bullet = Shown("RifleBullet").Single();
-		Assert.Single(Shown("RifleCasing"));
+		GameObject bullet = Game.Shown("RifleBullet").Single();
+		Assert.Single(Game.Shown("RifleCasing"));
 		Assert.Equal(1, bullets.Count);
 		Near(0, Mathf.DeltaAngle(TransformOf("ArmRotater").eulerAngles.z, bullet.transform.eulerAngles.z), 0.5f);
 		Assert.True(Game.Get<MeshRenderer>("MuzzleFlashUW").enabled);
@@ -199,7 +198,7 @@ public class LevelTests
 		Assert.Equal(0, bullets.Count);
 	}
 
-	static float[] Headings(string shot) { return Shown(shot).Select(o => Mathf.DeltaAngle(0, o.transform.eulerAngles.z)).ToArray(); }
+	static float[] Headings(string shot) { return Game.Shown(shot).Select(o => Mathf.DeltaAngle(0, o.transform.eulerAngles.z)).ToArray(); }
 
 	[Fact]
 	public void Job7_BurstRifleFiresAConeAndTheShotgunAWiderConeThenTiltsItsBarrelAndDropsShells()
@@ -211,7 +210,7 @@ public class LevelTests
 		float[] burst = Headings("BurstBullet");
 		Assert.Equal(3, burst.Length);
 		Assert.InRange(burst.Max() - burst.Min(), 4, 8);
-		Assert.Equal(3, Shown("RifleCasing").Length);
+		Assert.Equal(3, Game.Shown("RifleCasing").Length);
 		Assert.Equal("87", Game.Label("LabelAmmo"));
 		Take("Weapon3");
 		Shoot(1500, 540);
@@ -219,11 +218,11 @@ public class LevelTests
 		Assert.Equal(5, cone.Length);
 		Assert.InRange(cone.Max() - cone.Min(), 20, 28);
 		Assert.Equal("19", Game.Label("LabelAmmo"));
-		Assert.Empty(Shown("ShotgunShell"));
+		Assert.Empty(Game.Shown("ShotgunShell"));
 		Game.Run(0.3f);
 		Assert.InRange(TransformOf("ShotgunBarrel").localEulerAngles.z, 25, 40);
 		Game.Run(0.2f);
-		Assert.Equal(2, Shown("ShotgunShell").Length);
+		Assert.Equal(2, Game.Shown("ShotgunShell").Length);
 		Game.Run(0.5f);
 		Near(0, Mathf.DeltaAngle(0, TransformOf("ShotgunBarrel").localEulerAngles.z), 1);
 	}
@@ -235,7 +234,7 @@ public class LevelTests
 		Take("Weapon4");
 		Trigger(1500, 640);
 		Game.Run(0.6f);
-		GameObject ball = Shown("PlasmaBall").Single();
+		GameObject ball = Game.Shown("PlasmaBall").Single();
 		Assert.InRange(ball.GetComponent<tk2dSprite>().scale.x, 0.5f, 1f);
 		Near(0, Vector3.Distance(ball.transform.position, TransformOf("PlasmaRifle").position), 1);
 		Assert.Equal("20", Game.Label("LabelAmmo"));
@@ -369,9 +368,9 @@ public class LevelTests
 		float x = at.position.x;
 		Game.Run(1);
 		Near(x - 30, at.position.x, 2);
-		Assert.True(RunUntil(() => Shown("AbyssalShot").Length == 1, 2));
+		Assert.True(RunUntil(() => Game.Shown("AbyssalShot").Length == 1, 2));
 		Assert.Equal("shooting", Clip("AbyssalBody"));
-		Transform shot = Shown("AbyssalShot")[0].transform;
+		Transform shot = Game.Shown("AbyssalShot")[0].transform;
 		Near(at.position.x - 95, shot.position.x, 15);
 		Assert.Equal(720, shot.position.y, 1);
 		x = shot.position.x;
@@ -403,10 +402,10 @@ public class LevelTests
 		Game.Load(Level);
 		SkipTo(8.5f);
 		Octopus octopus = Game.Get<Octopus>("Octopus");
-		Assert.True(RunUntil(() => Shown("OctopusSpike").Length == 3, 2));
+		Assert.True(RunUntil(() => Game.Shown("OctopusSpike").Length == 3, 2));
 		Assert.Equal(new[] { -6f, 0f, 6f }, Headings("OctopusSpike").Select(Mathf.Round).OrderBy(a => a));
 		Vector3 mouth = octopus.transform.position + new Vector3(0, 60, 0);
-		Assert.Contains(Shown("UWRisingBubbles"), b => Vector2.Distance(b.transform.position, mouth) < 40);
+		Assert.Contains(Game.Shown("UWRisingBubbles"), b => Vector2.Distance(b.transform.position, mouth) < 40);
 		var speeds = Speeds(octopus, 3.5f);
 		Assert.Equal(new[] { 60 }, speeds[2]);
 		Assert.Equal(new[] { 24 }, speeds[4]);
@@ -428,9 +427,9 @@ public class LevelTests
 		Transform jaw = TransformOf("SlugSharkJawTop");
 		Assert.True(RunUntil(() => jaw.eulerAngles.z != 0, 3));
 		Near(-10.3f, Mathf.DeltaAngle(0, jaw.eulerAngles.z), 0.1f);
-		Assert.Single(Shown("SlugSharkShot"));
+		Assert.Single(Game.Shown("SlugSharkShot"));
 		Assert.True(RunUntil(() => jaw.eulerAngles.z == 0, 2));
-		Assert.Single(Shown("SlugSharkShot"));
+		Assert.Single(Game.Shown("SlugSharkShot"));
 		BoxCollider first = Game.Get<BoxCollider>("SlugSharkArmor0"), second = Game.Get<BoxCollider>("SlugSharkArmor1");
 		ShootAt("SlugSharkBody");
 		Assert.True(RunUntil(() => first.enabled, 1.5f));
@@ -470,8 +469,8 @@ public class LevelTests
 		Assert.Equal(20, RunUntilKilled("Vulture", 4));
 		Assert.Equal("fried", Clip("VultureBody"));
 		Game.Run(0.4f);
-		Assert.Contains("Zapped!", FloatingTexts());
-		Assert.Contains("+20", FloatingTexts());
+		Assert.Contains("Zapped!", Game.FloatingTexts());
+		Assert.Contains("+20", Game.FloatingTexts());
 		Assert.False(Active("Vulture"));
 	}
 
@@ -489,13 +488,13 @@ public class LevelTests
 		Assert.False(crab.gameObject.activeSelf);
 		Assert.True(tongue.position.y < tongueY - 30, "the tongue slides away");
 		Vector3 burp = TransformOf("FloorMoray").position + new Vector3(0, 90, 0);
-		Assert.True(RunUntil(() => Shown("UWRisingBubbles").Any(b => Vector2.Distance(b.transform.position, burp) < 30), 1));
+		Assert.True(RunUntil(() => Game.Shown("UWRisingBubbles").Any(b => Vector2.Distance(b.transform.position, burp) < 30), 1));
 		Assert.Equal(25, RunUntilKilled("AbyssalImpale", 4));
 		Assert.Equal("impaled", Clip("AbyssalImpaleBody"));
 		Assert.Equal("Impaler", TransformOf("AbyssalImpale").parent.name);
 		Game.Run(0.4f);
-		Assert.Contains("Skewered!", FloatingTexts());
-		Assert.Contains("+25", FloatingTexts());
+		Assert.Contains("Skewered!", Game.FloatingTexts());
+		Assert.Contains("+25", Game.FloatingTexts());
 	}
 
 	[Fact]
@@ -513,15 +512,15 @@ public class LevelTests
 		Assert.Equal("crush", Clip("AbyssalCrushBody"));
 		Assert.InRange(TransformOf("Crusher").position.y, 120, 200);
 		Game.Run(0.4f);
-		Assert.Contains("Crushed!", FloatingTexts());
-		Assert.Contains("+82", FloatingTexts());
+		Assert.Contains("Crushed!", Game.FloatingTexts());
+		Assert.Contains("+82", Game.FloatingTexts());
 		Assert.Equal(15, RunUntilKilled("AbyssalBlast", 5));
 		Assert.Equal("explosion", Clip("AbyssalBlastBody"));
 		Assert.False(Active("Explosive"));
-		Assert.Contains(Shown("RocketExplosion"), e => Vector2.Distance(e.transform.position, TransformOf("Explosive").position) < 1);
-		Assert.Contains(Shown("Pickup"), p => Vector2.Distance(p.transform.position, TransformOf("AbyssalBlast").position) < 1);
+		Assert.Contains(Game.Shown("RocketExplosion"), e => Vector2.Distance(e.transform.position, TransformOf("Explosive").position) < 1);
+		Assert.Contains(Game.Shown("Pickup"), p => Vector2.Distance(p.transform.position, TransformOf("AbyssalBlast").position) < 1);
 		Game.Run(0.1f);
-		Assert.Contains("+15", FloatingTexts());
+		Assert.Contains("+15", Game.FloatingTexts());
 		// Skewered 25, crushed 82 and blown up 15: past 100 will the hero levels up and keeps 22.
 		Assert.Equal("122", Game.Label("LabelScore"));
 		Assert.Equal("2", Game.Label("LabelLevel"));
@@ -538,9 +537,9 @@ public class LevelTests
 		Assert.True(RunUntil(() => octopus.position.y < -50, 3));
 		Assert.Equal(new Vector3(0.2f, 4, 1), octopus.localScale);
 		RunUntilKilled("VultureTransmute", 8);
-		Assert.Single(Shown("EnemyDebris"));
+		Assert.Single(Game.Shown("EnemyDebris"));
 		Assert.False(Active("VultureTransmuteBody"));
-		GameObject debris = Shown("EnemyDebris").Single();
+		GameObject debris = Game.Shown("EnemyDebris").Single();
 		Assert.Contains(debris.GetComponent<tk2dSprite>().CurrentSprite.name, new[] { "DebrisBone", "DebrisShell", "DebrisCan" });
 		Assert.True(Vector2.Distance(debris.transform.position, TransformOf("VultureTransmute").position) < 10);
 	}
@@ -565,19 +564,19 @@ public class LevelTests
 		SkipTo(44.5f);
 		ShootAt("NitrogenCanister");
 		Assert.Equal(20, RunUntilKilled("WaspFreeze", 1.5f));
-		Assert.Empty(Shown("Pickup"));
+		Assert.Empty(Game.Shown("Pickup"));
 		Assert.Equal("freeze", Clip("WaspFreezeBody"));
 		Assert.Equal("break", Clip("NitrogenCanister"));
-		Assert.Single(Shown("NitrogenGas"));
-		Assert.Contains("Chill!", FloatingTexts());
+		Assert.Single(Game.Shown("NitrogenGas"));
+		Assert.Contains("Chill!", Game.FloatingTexts());
 		Game.Run(0.3f);
 		Assert.True(TransformOf("WaspFreeze").position.y < 930, "the frozen wasp sinks");
 		ShootFalling("WaspFreeze");
 		int kills = WofLevelData.enemiesKilled;
 		Assert.True(RunUntil(() => !Active("WaspFreeze"), 1.5f));
 		Assert.True(TransformOf("WaspFreeze").position.y > 200, "shattered before it sank away");
-		Assert.Single(Shown("IceShards"));
-		Assert.Contains("+10", FloatingTexts());
+		Assert.Single(Game.Shown("IceShards"));
+		Assert.Contains("+10", Game.FloatingTexts());
 		Assert.Equal(kills, WofLevelData.enemiesKilled);
 	}
 
@@ -590,11 +589,11 @@ public class LevelTests
 		ShootAt("AbyssalBody");
 		Assert.Equal(15, RunUntilKilled("Abyssal", 1.5f));
 		Assert.Equal("death", Clip("AbyssalBody"));
-		Pickup coin = Shown("Pickup").Single().GetComponent<Pickup>();
+		Pickup coin = Game.Shown("Pickup").Single().GetComponent<Pickup>();
 		Assert.Equal(PICKUP.COIN, coin.type);
 		Assert.Equal(TransformOf("Abyssal").position, coin.transform.position);
 		Assert.Equal("coin_spin", Clip("PickupItem"));
-		Assert.Contains("+15", FloatingTexts());
+		Assert.Contains("+15", Game.FloatingTexts());
 		Assert.Equal(0.15f, TransformOf("WillBarFill").localScale.x, 3);
 		Game.Run(0.5f);
 		Assert.False(Active("Abyssal"));
@@ -635,16 +634,16 @@ public class LevelTests
 		SkipTo(53.5f);
 		ShootAt("Chest");
 		Assert.True(RunUntil(() => Clip("Chest") == "chest_break", 1.5f));
-		Pickup[] coins = Shown("Pickup").Select(o => o.GetComponent<Pickup>()).ToArray();
+		Pickup[] coins = Game.Shown("Pickup").Select(o => o.GetComponent<Pickup>()).ToArray();
 		Assert.Equal(3, coins.Length);
 		Assert.All(coins, c => Assert.Equal(PICKUP.COIN, c.type));
 		Assert.All(coins, c => Assert.InRange(c.transform.position.y, 300, 360));
 		float chestX = TransformOf("Chest").position.x;
 		Game.Run(0.1f);
-		Assert.Equal(2, Shown(WofS.RISING_BUBBLES).Count(b => Mathf.Abs(b.transform.position.x - chestX) < 100));
+		Assert.Equal(2, Game.Shown(WofS.RISING_BUBBLES).Count(b => Mathf.Abs(b.transform.position.x - chestX) < 100));
 		Assert.True(RunUntil(() => WofAudioManager.IsPlaying(Game.Get<Boat>("Boat").boatSound), 2), "the boat's engine is heard");
 		ShootAt("DropBox");
-		Assert.True(RunUntil(() => Shown("Glass").Length == 1, 1.5f));
+		Assert.True(RunUntil(() => Game.Shown("Glass").Length == 1, 1.5f));
 		Assert.Equal("box_02", Game.Get<tk2dSprite>("DropBoxBox").CurrentSprite.name);
 		Assert.Equal("LabelGlassBroken", Game.Get<tk2dSprite>("DropBoxLabel").CurrentSprite.name);
 		Assert.Equal("box_float_02", Game.Get<tk2dSprite>("DropBoxBuoy").CurrentSprite.name);
@@ -665,7 +664,7 @@ public class LevelTests
 		Assert.Equal("burst", Clip("AnemoneBurst"));
 		Assert.False(Game.Get<BoxCollider>("AnemoneBody").enabled);
 		Game.Run(0.3f);
-		Assert.Contains("Anemone Zap!", FloatingTexts());
+		Assert.Contains("Anemone Zap!", Game.FloatingTexts());
 		Assert.True(RunUntil(() => Game.Get<BoxCollider>("AnemoneBody").enabled, 1));
 		SkipTo(25);
 		ShootAt("Impaler");
@@ -759,7 +758,7 @@ public class LevelTests
 		SkipTo(57.5f);
 		Take("Weapon7");
 		Vector3 anchor = TransformOf("StuckerAnchor").position;
-		Assert.True(RunUntil(() => Shown("UWRisingBubbles").Any(b => Vector2.Distance(b.transform.position, anchor) < 1), 4), "the stucker bubbles");
+		Assert.True(RunUntil(() => Game.Shown("UWRisingBubbles").Any(b => Vector2.Distance(b.transform.position, anchor) < 1), 4), "the stucker bubbles");
 		Vector3 first = OnScreen("WaspStuck1"), second = OnScreen("WaspStuck2"), stucker = OnScreen("Stucker");
 		Trigger((first.x + second.x) / 2, (first.y + second.y) / 2);
 		Game.Run(0.2f);
@@ -770,18 +769,18 @@ public class LevelTests
 		Assert.Equal("stuck", Clip("WaspStuck1Body"));
 		Assert.True(Vector2.Distance(TransformOf("WaspStuck2").position, anchor) < 40, "held at the stucker's anchor");
 		Game.Run(0.3f);
-		Assert.Contains("Stuck!", FloatingTexts());
-		Assert.Contains("+25", FloatingTexts());
+		Assert.Contains("Stuck!", Game.FloatingTexts());
+		Assert.Contains("+25", Game.FloatingTexts());
 		Assert.Equal("25", Game.Label("LabelScore"));
 		Game.Run(0.6f);
-		Assert.Contains("Double Combo!", FloatingTexts());
-		Assert.Contains("+37", FloatingTexts());
+		Assert.Contains("Double Combo!", Game.FloatingTexts());
+		Assert.Contains("+37", Game.FloatingTexts());
 		Assert.Equal("62", Game.Label("LabelScore"));
 		Assert.Equal(0.62f, TransformOf("WillBarFill").localScale.x, 3);
 		Release();
 	}
 
-	static UILabel Caption(string text) { return Shown("UILabel").Select(o => o.GetComponent<UILabel>()).FirstOrDefault(l => l.text == text); }
+	static UILabel Caption(string text) { return Game.Shown("UILabel").Select(o => o.GetComponent<UILabel>()).FirstOrDefault(l => l.text == text); }
 
 	[Fact]
 	public void Job15_TextTriggerShowsItsCaptionsOneAfterAnotherWhenTheHeroReachesItThenFadesThem()
@@ -822,7 +821,7 @@ public class LevelTests
 		Game.Load(Level, touch: true);
 		Game.Run(0.5f);
 		TouchScreen(0, TouchPhase.Began, 1500, 700);
-		Assert.Single(Shown("RifleBullet"));
+		Assert.Single(Game.Shown("RifleBullet"));
 		Assert.Equal("149", Game.Label("LabelAmmo"));
 		TouchScreen(0, TouchPhase.Ended, 1500, 700);
 		Game.Find("ButtonSwapWeapon").SendMessage("OnPress", true);
@@ -914,12 +913,12 @@ public class LevelTests
 			Game.Run(0.6f);
 		}
 		Assert.Equal("0", Game.Label("LabelAmmo"));
-		int rockets = Shown("Rocket").Length;
+		int rockets = Game.Shown("Rocket").Length;
 		Shoot(500, 1000);
 		Game.Run(0.4f);
 		Assert.True(Active("AssaultRifle"));
 		Assert.Equal("150", Game.Label("LabelAmmo"));
-		Assert.True(Shown("Rocket").Length <= rockets, "no rocket fired");
+		Assert.True(Game.Shown("Rocket").Length <= rockets, "no rocket fired");
 		Game.Find("ButtonSwapWeapon").SendMessage("OnPress", true);
 		Game.Run(0.7f);
 		Assert.Equal(new[] { "90", "24", "20", "30", "100%" }, DropDownAmmo(5));
@@ -964,7 +963,7 @@ public class LevelTests
 		Shoot(500, 1000);
 		Game.Run(0.4f);
 		Assert.True(Active("RocketLauncher"));
-		Assert.Single(Shown("Rocket"));
+		Assert.Single(Game.Shown("Rocket"));
 		Assert.Equal(Weapon.INFINITY_STRING, Game.Label("LabelAmmo"));
 	}
 

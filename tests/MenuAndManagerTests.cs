@@ -17,12 +17,6 @@ public class MenuAndManagerTests : IDisposable
 	static float WidgetAlpha(string name) { return Game.Get<UIWidget>(name).alpha; }
 	static Vector3 UIScreen(string name) { return UICamera.mainCamera.WorldToScreenPoint(Game.Find(name).transform.position); }
 
-	// The texts the combo manager floats up: TextManager's pooled labels now shown.
-	static string[] FloatingTexts()
-	{
-		return EngineHost.SceneObjects.Where(o => o.name == "UILabel" && o.activeInHierarchy).Select(o => o.GetComponent<UILabel>().text).ToArray();
-	}
-
 	static void Click(string name)
 	{
 		GameObject go = Game.Find(name);
@@ -482,14 +476,14 @@ public class MenuAndManagerTests : IDisposable
 		Vector3 at = anemone.transform.position;
 		WofComboManager.SubmitNameCombo(anemone, at);
 		Game.Run(0.4f);
-		Assert.Contains("Anemone!", FloatingTexts());
-		Assert.Contains("+15", FloatingTexts());
+		Assert.Contains("Anemone!", Game.FloatingTexts());
+		Assert.Contains("+15", Game.FloatingTexts());
 		Assert.Equal("15", Game.Label("LabelScore"));
 		Game.Run(2.5f);
-		Assert.Empty(FloatingTexts());
+		Assert.Empty(Game.FloatingTexts());
 		WofComboManager.SubmitNameCombo(anemone, at);
 		Game.Run(0.4f);
-		Assert.Contains("Anemone!", FloatingTexts());
+		Assert.Contains("Anemone!", Game.FloatingTexts());
 		Assert.Equal("30", Game.Label("LabelScore"));
 		Game.Run(2.5f);
 		Assert.Equal("30", Game.Label("LabelScore"));
@@ -509,8 +503,8 @@ public class MenuAndManagerTests : IDisposable
 		// The later hits' 15 times (1 + 0.25 * 2 hits).
 		Assert.Equal("37", Game.Label("LabelScore"));
 		Game.Run(0.4f);
-		Assert.Contains("Double Combo!", FloatingTexts());
-		Assert.Contains("+22", FloatingTexts());
+		Assert.Contains("Double Combo!", Game.FloatingTexts());
+		Assert.Contains("+22", Game.FloatingTexts());
 		Game.Run(2f);
 		Assert.Equal("37", Game.Label("LabelScore"));
 	}

@@ -104,8 +104,8 @@ public class GoTween : AbstractGoTween
 	}
 	static object Mix(object a, object b, float t)
 	{
-		if (a is Vector3) { Vector3 x = (Vector3)a, y = (Vector3)b; return new Vector3(x.x + (y.x - x.x) * t, x.y + (y.y - x.y) * t, x.z + (y.z - x.z) * t); }
-		if (a is Color) { Color x = (Color)a, y = (Color)b; return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
+		if (a is Vector3) return Vector3.LerpUnclamped((Vector3)a, (Vector3)b, t);
+		if (a is Color) return Color.LerpUnclamped((Color)a, (Color)b, t);
 		return Quaternion.Slerp((Quaternion)a, (Quaternion)b, t);
 	}
 
@@ -117,10 +117,7 @@ public class GoTween : AbstractGoTween
 		case GoEaseType.ElasticOut:
 			return Mathf.Pow(2, -10 * t) * Mathf.Sin((t - 0.075f) * (2 * Mathf.PI) / 0.3f) + 1;
 		case GoEaseType.BounceOut:
-			if (t < 1 / 2.75f) return 7.5625f * t * t;
-			if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-			if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-			t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
+			return Mathf.BounceOut(t);
 		default:
 			return t;
 		}

@@ -52,23 +52,14 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float v);
 
-	static float BounceOut(float f)
-	{
-		if (f < 1f / 2.75f) return 7.5625f * f * f;
-		if (f < 2f / 2.75f) { f -= 1.5f / 2.75f; return 7.5625f * f * f + 0.75f; }
-		if (f < 2.5f / 2.75f) { f -= 2.25f / 2.75f; return 7.5625f * f * f + 0.9375f; }
-		f -= 2.625f / 2.75f;
-		return 7.5625f * f * f + 0.984375f;
-	}
-
 	static float Ease(Method m, float f)
 	{
 		switch (m) {
 		case Method.EaseIn: return 1f - Mathf.Cos(f * Mathf.PI * 0.5f);
 		case Method.EaseOut: return Mathf.Sin(f * Mathf.PI * 0.5f);
 		case Method.EaseInOut: return 0.5f - 0.5f * Mathf.Cos(f * Mathf.PI);
-		case Method.BounceIn: return 1f - BounceOut(1f - f);
-		case Method.BounceOut: return BounceOut(f);
+		case Method.BounceIn: return 1f - Mathf.BounceOut(1f - f);
+		case Method.BounceOut: return Mathf.BounceOut(f);
 		}
 		return f;
 	}

@@ -98,7 +98,7 @@ namespace UnityEngine
 
         // Host configuration: the first state added is the entry state;
         // transitions are from any state.
-        public void AddState(string name, float length, bool loop = false) { states.Add(new State { name = name, length = length }); }
+        public void AddState(string name, float length) { states.Add(new State { name = name, length = length }); }
         public void AddTransition(string trigger, string toState) { transitions.Add(new Transition { trigger = trigger, to = toState }); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)

@@ -37,5 +37,15 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); if (d > 180f) d -= 360f; return d; }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+
+        // The bounce-out easing curve (0..1 to 0..1) the tween kits' stand-ins share; not Unity's.
+        internal static float BounceOut(float f)
+        {
+            if (f < 1f / 2.75f) return 7.5625f * f * f;
+            if (f < 2f / 2.75f) { f -= 1.5f / 2.75f; return 7.5625f * f * f + 0.75f; }
+            if (f < 2.5f / 2.75f) { f -= 2.25f / 2.75f; return 7.5625f * f * f + 0.9375f; }
+            f -= 2.625f / 2.75f;
+            return 7.5625f * f * f + 0.984375f;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: typed int/float/string values kept in a plain text file
+// Stand-in for UnityEngine.PlayerPrefs: typed int/string values kept in a plain text file
 // (one "key<TAB>type<TAB>value" line each; path from the WOF_PREFS environment variable, default
 // prefs.txt in the working folder), read at first use and written by Save (and Application.Quit).
 // A getter on a key holding another type gives the default, as in Unity.
@@ -32,7 +32,6 @@ namespace UnityEngine
                         if (f.Length != 3) continue;
                         string k = Unescape(f[0]), v = Unescape(f[2]);
                         if (f[1] == "i") values[k] = int.Parse(v, CultureInfo.InvariantCulture);
-                        else if (f[1] == "f") values[k] = float.Parse(v, CultureInfo.InvariantCulture);
                         else values[k] = v;
                     }
                 return values;
@@ -62,8 +61,8 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             foreach (var kv in D) {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string type = kv.Value is int ? "i" : "s";
+                string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(v)).Append('\n');
             }
             File.WriteAllText(FilePath, sb.ToString());
