@@ -203,7 +203,7 @@ public static class LevelWorld
 			"burstQuantity", 5, "burstDelay", 0f, "bulletConeAngle", 24f, "dispersion", 2f, "throwCasingAfterShots", 2, "reloadAngle", 35f, "reloadTime", 0.6f);
 		shotgun.reloadBarrel = Spr("ShotgunBarrel", shotgun.gameObject, 20, 0, "ShotgunBarrel", 70, 16).transform;
 		stash.Add(shotgun);
-		Projectile plasma = Shot<Projectile>("PlasmaBall", "Bullet", 80, 80, 900, 4, "PlasmaBallGlow:4:12", "PlasmaBallPop:4:20:once");
+		Projectile plasma = Shot<Projectile>("PlasmaBall", "Bullet", 80, 80, 900, 20, "PlasmaBallGlow:4:12", "PlasmaBallPop:4:20:once");
 		plasma.disappearAnim = "PlasmaBallPop";
 		plasma.GetComponent<tk2dSprite>().scale = new Vector3(0.2f, 0.2f, 1);
 		stash.Add(Weapon<PlasmaRifle>(arm, "PlasmaRifle", 20, 40, true, "projectile", plasma, "inflateTime", 0.5f));
@@ -244,7 +244,7 @@ public static class LevelWorld
 
 	// ---------- projectiles, casings, particles (pool templates) ----------
 
-	static T Shot<T>(string name, string tag, float w, float h, float speed, int quantity = 20, params string[] clips) where T : Projectile
+	static T Shot<T>(string name, string tag, float w, float h, float speed, int quantity = 30, params string[] clips) where T : Projectile
 	{
 		GameObject go = Obj(name, null, 0, 0, 0, tag);
 		Sprite(go, name, w, h);
@@ -270,7 +270,7 @@ public static class LevelWorld
 		GameObject go = Obj(name);
 		Sprite(go, name, w, h);
 		Body(go, false, true);
-		return Pool(go.AddComponent<BulletCase>(), 15);
+		return Pool(go.AddComponent<BulletCase>(), 30);
 	}
 
 	static T Particle<T>(string name, string tag, float size, int quantity, Vector3 min, Vector3 max, bool random, params string[] clips) where T : SimpleParticle
@@ -291,7 +291,7 @@ public static class LevelWorld
 		ParticleSystem smoke = Trail(go, "SmokeTrail"), uwSmoke = Trail(go, "BubbleTrail");
 		return Pool(Add<ProjectileRocket>(go, "damage", 3, "speed", new Vector2(800, 0), "impactSounds", Snds("RocketHit"), "disappearAnim", "",
 			"explosion", Boom, "_fireSprite", fire.GetComponent<tk2dSprite>(), "_rocketSprite", body.GetComponent<tk2dSprite>(),
-			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Clip("RocketExplosion", 1)), 8);
+			"_smokeTrail", smoke, "_uwSmokeTrail", uwSmoke, "explosionSound", Clip("RocketExplosion", 1)), 10);
 	}
 
 	static ParticleSystem Trail(GameObject parent, string name)
@@ -311,7 +311,7 @@ public static class LevelWorld
 		GameObject core = Spr("ShurikenCore", go, 0, 0, "ShurikenCore", 24, 24);
 		GameObject blades = Spr("ShurikenBlades", go, 0, 0, "ShurikenBlades", 70, 70);
 		return Pool(Add<ProjectileShuriken>(go, "damage", 1, "speed", new Vector2(1000, 0), "rotation", 720f, "impactSounds", Snds("ShurikenHit"),
-			"disappearAnim", "", "core", core.GetComponent<tk2dSprite>(), "blades", blades.transform), 6);
+			"disappearAnim", "", "core", core.GetComponent<tk2dSprite>(), "blades", blades.transform), 20);
 	}
 
 	static Explosion Boom;
@@ -324,7 +324,7 @@ public static class LevelWorld
 	static void MakePools()
 	{
 		// The explosion's pool comes before the rocket's: a rocket looks it up in its Awake.
-		Boom = Particle<Explosion>("RocketExplosion", "Blowup", 220, 4, Vector3.zero, Vector3.zero, false, "uw_explosion:8:16:once", "explosion:8:16:once");
+		Boom = Particle<Explosion>("RocketExplosion", "Blowup", 220, 6, Vector3.zero, Vector3.zero, false, "uw_explosion:8:16:once", "explosion:8:16:once");
 		Bubbles = Particle<SimpleParticle>(WofS.RISING_BUBBLES, null, 40, 60, new Vector3(-10, 60, 0), new Vector3(10, 120, 0), true, "bubbles_a:6:8:once", "bubbles_b:6:8:once");
 		// Bubbles switched on without a Reset (the chest's) play their first clip by themselves.
 		Bubbles.GetComponent<tk2dSpriteAnimator>().playAutomatically = true;

@@ -260,6 +260,7 @@ public class Hero : GameEntity {
 			crosshair.SelectCrosshairSprite(_currentWeapon.GetCrosshair());
 			WofUIManager.UpdateAmmo(_currentWeapon.GetAmmoAsString());
             WofUIManager.UpdateNextWeaponAmmo(_nextWeapon.GetAmmoAsString());
+            WofUIManager.UpdateNextWeaponPreview(_nextWeapon.GetSmallPreviewName());
             WofUIManager.UpdateWeaponPreview(_currentWeapon.GetBigPreviewName());
 		}
         yield return null;

@@ -33,8 +33,8 @@ public class WofAudioManager : MonoBehaviour
 			mActiveAudioSources = new List<AudioSource>();
 			
 			
-			// Every pooled source gets the same volume here, and it is never restored, so a source
-			// reused after FadeOut keeps its lowered volume.
+			// Every pooled source gets the same volume here, and again each time PlaySound hands it
+			// out, so a source reused after FadeOut plays at full volume.
 			for(int i = 0; i < soundInitSize; i++)
 			{
 				AudioSource src = gameObject.AddComponent<AudioSource>();
@@ -89,6 +89,7 @@ public class WofAudioManager : MonoBehaviour
 
 			availableSource.clip = clip;
 			availableSource.loop = loop;
+			availableSource.volume = instance.volume;
 			availableSource.Play();
 			activeSources.Add(availableSource);
 		}

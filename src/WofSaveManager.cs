@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Writes progress straight into PlayerPrefs using the Stats keys.
@@ -56,13 +57,8 @@ public class WofSaveManager : MonoBehaviour
 		// =========================
 		PlayerPrefs.SetString(Stats.LAST_LEVEL_PLAYED, Application.loadedLevelName);
 		
-		// GetInt is used on a key that SetString writes, so this read gives 0 whatever level was
-		// saved.
-		int lastPreviousLevelCompleted = PlayerPrefs.GetInt(Stats.LAST_LEVEL_COMPLETED);
-		int levelCompleted = -1;
-		// Assumes scene names like Name_N. With no '_' the indexing throws, and a number that
-		// won't parse leaves 0.
-		int.TryParse(Application.loadedLevelName.Split('_')[1], out levelCompleted);
+		int lastPreviousLevelCompleted = LevelNumber(PlayerPrefs.GetString(Stats.LAST_LEVEL_COMPLETED));
+		int levelCompleted = LevelNumber(Application.loadedLevelName);
 		if(levelCompleted > lastPreviousLevelCompleted)
 		{
 			PlayerPrefs.SetString(Stats.LAST_LEVEL_COMPLETED, Application.loadedLevelName);
@@ -84,5 +80,12 @@ public class WofSaveManager : MonoBehaviour
 		int totalWill = PlayerPrefs.GetInt(Stats.WILL) + _hero.will;
 		PlayerPrefs.SetInt(Stats.WILL, totalWill);
 		PlayerPrefs.SetInt(Stats.HERO_LEVEL, _hero.level);
+	}
+
+	// The number a level's name ends with (Underwater0 is 0, Underwater_2 is 2), or -1 without one.
+	private static int LevelNumber(string levelName)
+	{
+		Match number = Regex.Match(levelName, @"\d+$");
+		return number.Success ? int.Parse(number.Value) : -1;
 	}
 }

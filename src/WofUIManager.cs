@@ -125,6 +125,11 @@ public class WofUIManager : MonoBehaviour {
         instance.uiCurrentWeaponSprite.MakePixelPerfect();
     }
 
+    public static void UpdateNextWeaponPreview(string nextWeaponName) {
+        instance.uiNextWeaponSprite.spriteName = nextWeaponName;
+        instance.uiNextWeaponSprite.MakePixelPerfect();
+    }
+
     public static void UpdateNextWeaponAmmo(int ammo) {
         instance.uiNextAmmoLabel.text = ammo.ToString();
     }

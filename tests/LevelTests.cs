@@ -227,6 +227,24 @@ public class LevelTests
 		Near(0, Mathf.DeltaAngle(0, TransformOf("ShotgunBarrel").localEulerAngles.z), 1);
 	}
 
+	// Until the weapon is empty: the burst rifle held, then the shuriken weapon clicked about seven
+	// times a second.
+	[Fact]
+	public void Job7_SteadyFireNeverRunsTheShotAndCasingPoolsDry()
+	{
+		Game.Load(Level);
+		string printed = Game.Output(() => {
+			Take("Weapon2");
+			Trigger(1800, 900);
+			Game.Run(6.5f);
+			Release();
+			Take("Weapon6");
+			for (int i = 0; i < 32; i++) { Shoot(1800, 900); Game.Run(0.04f); }
+		});
+		Assert.DoesNotContain("Exception", printed);
+		Assert.Equal(150, WofLevelData.shotsFired);
+	}
+
 	[Fact]
 	public void Job7_PlasmaRifleChargeGrowsAtTheMuzzleWhileHeldAndFliesOnRelease()
 	{
@@ -323,6 +341,7 @@ public class LevelTests
 		Assert.True(Active("Shotgun"));
 		Assert.Equal("24", Game.Label("LabelAmmo"));
 		Assert.Equal("20", Game.Label("LabelNextAmmo"));
+		Assert.Equal("PlasmaRiflePreviewSmall", Game.Get<UISprite>("NextWeaponPreview").spriteName);
 
 		GameObject swap = Game.Find("ButtonSwapWeapon");
 		swap.SendMessage("OnPress", true);

@@ -243,7 +243,6 @@ public class MenuAndManagerTests : IDisposable
 		Assert.Equal(2, PlayerPrefs.GetInt(WofSaveManager.Stats.TOTAL_KILLS));
 		Assert.Equal("Underwater_1", PlayerPrefs.GetString(WofSaveManager.Stats.LAST_LEVEL_PLAYED));
 		Assert.Equal("Underwater_1", PlayerPrefs.GetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED));
-		Assert.Equal(-7, PlayerPrefs.GetInt(WofSaveManager.Stats.LAST_LEVEL_COMPLETED, -7));
 		Assert.Equal(1000, PlayerPrefs.GetInt("MAX_LEVEL_SCOREUnderwater_1"));
 		Assert.Equal(30, PlayerPrefs.GetInt(WofSaveManager.Stats.WILL));
 		Assert.Equal(1, PlayerPrefs.GetInt(WofSaveManager.Stats.HERO_LEVEL));
@@ -253,7 +252,9 @@ public class MenuAndManagerTests : IDisposable
 		Assert.True(PlayerPrefsX.GetBool("NEVER_SAVED", true));
 
 		PlayerPrefs.SetInt("MAX_LEVEL_SCOREUnderwater_1", 100);
+		PlayerPrefs.SetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED, "Underwater_3");
 		save.SaveStats();
+		Assert.Equal("Underwater_3", PlayerPrefs.GetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED));
 		Assert.Equal(300, PlayerPrefs.GetInt("MAX_LEVEL_SCOREUnderwater_1"));
 		Assert.Equal(4, PlayerPrefs.GetInt(WofSaveManager.Stats.TOTAL_KILLS));
 		Assert.Equal(60, PlayerPrefs.GetInt(WofSaveManager.Stats.WILL));
@@ -275,6 +276,13 @@ public class MenuAndManagerTests : IDisposable
 		}
 		Assert.Equal(4, PlayerPrefs.GetInt(WofSaveManager.Stats.TOTAL_KILLS));
 		Assert.Equal(300, PlayerPrefs.GetInt("MAX_LEVEL_SCOREUnderwater_1"));
+
+		// The game's own level, Underwater0, saves to the end and leaves the farther level stored.
+		Game.Load(Level);
+		Game.Get<Hero>("Hero").AddWill(20);
+		Game.Get<WofSaveManager>("SaveManager").SaveStats();
+		Assert.Equal("Underwater_3", PlayerPrefs.GetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED));
+		Assert.Equal(80, PlayerPrefs.GetInt(WofSaveManager.Stats.WILL));
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 	}
@@ -316,6 +324,13 @@ public class MenuAndManagerTests : IDisposable
 		Assert.InRange(source.volume, 0.3f, 0.7f);
 		Game.Run(0.7f);
 		Assert.True(source.volume <= 0);
+		// The faded source, handed out again, plays at the manager's volume.
+		WofAudioManager.StopSound(fading);
+		Game.Run(0.1f);
+		AudioClip next = Sound("AfterFade");
+		WofAudioManager.PlaySound(next);
+		Assert.Same(next, source.clip);
+		Assert.Equal(audio.volume, source.volume);
 	}
 
 	[Fact]
