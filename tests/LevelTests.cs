@@ -264,6 +264,19 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void Job7_APlasmaBallThatLeavesTheScreenPopsAndGoesBackToItsPool()
+	{
+		Game.Load(Level);
+		Take("Weapon4");
+		Trigger(1100, 1075);
+		Game.Run(0.6f);
+		GameObject ball = Game.Shown("PlasmaBall").Single();
+		Release();
+		Game.Run(3f);
+		Assert.False(ball.activeSelf);
+	}
+
+	[Fact]
 	public void Job7_ShurikenSpinsAndSlicesAWaspAndARocketTrailsBubblesAndBlowsOneUp()
 	{
 		Game.Load(Level);

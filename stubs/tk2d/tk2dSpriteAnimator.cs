@@ -2,7 +2,7 @@
 // tk2dSpriteAnimationClip (frames at fps, looping or once) and tk2dSpriteAnimator, which advances
 // the current clip's frames in Update on scaled time and sets each frame's sprite on the object's
 // tk2dBaseSprite. A looping clip wraps; a once clip stops on its last frame and then calls
-// AnimationCompleted.
+// AnimationCompleted. Playing the clip that is already playing leaves it running as it is.
 using UnityEngine;
 
 [System.Serializable]
@@ -64,7 +64,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	void Start() { if (playAutomatically && !playing) Play(DefaultClip); }
 
-	// Plays (restarts) the current clip, or the default one if none was played yet.
+	// Plays the current clip, or the default one if none was played yet.
 	public void Play() { Play(currentClip != null ? currentClip : DefaultClip); }
 
 	public void Play(string name)
@@ -74,10 +74,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		else Play(clip);
 	}
 
-	// Starts the clip from its first frame (also when it is the one playing).
+	// Starts the clip from its first frame, unless it is the one playing.
 	public void Play(tk2dSpriteAnimationClip clip)
 	{
-		if (clip == null) return;
+		if (clip == null || (clip == currentClip && playing)) return;
 		currentClip = clip;
 		clipTime = 0f;
 		playing = clip.frames != null && clip.frames.Length > 0;
