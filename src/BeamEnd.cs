@@ -151,7 +151,7 @@ public class BeamEnd : MonoBehaviour
 			// Unity's bool test skips enemies whose objects were destroyed while dragged.
 			if (_draggedEntities[i])
 			{
-				_draggedEntities[i].rigidbody.isKinematic = true;
+				_draggedEntities[i].rigidbody.isKinematic = false;
 				
 				_draggedEntities[i].UnDrag();
 			}

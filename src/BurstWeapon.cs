@@ -26,9 +26,8 @@ public class BurstWeapon : FiringWeapon
 	{
 		firingBurst = true;
 		
-		// Gap between shots in the cone: a 30° cone with 4 shots gives 10°. A burstQuantity of 1
-		// divides by zero.
-		float angleDiff = bulletConeAngle / (burstQuantity - 1);
+		// Gap between shots in the cone: a 30° cone with 4 shots gives 10°.
+		float angleDiff = bulletConeAngle / Mathf.Max(burstQuantity - 1, 1);
 		
 		float weaponStartAngle = transform.eulerAngles.z - (bulletConeAngle / 2);
 		

@@ -18,6 +18,7 @@ public class Crusher : Interactive
 	// Use this for initialization
 	void Start ()
 	{
+		base.Start ();
 		mEnemiesToCrush = new List<NormalEnemy> ();
 		mWofCamera = Camera.main.GetComponent<WofCamera>();
 	}

@@ -35,10 +35,12 @@ public class DropBox : GameEntity
 	}
 	
 	/// <summary>
-	/// Nothing stops this from running again, so each further hit drops another object.
+	/// Breaks once: further hits on the broken box drop nothing.
 	/// </summary>
 	void BreakAndDropObject ()
 	{
+		if (IsDead ()) return;
+		SwitchToState (EntityState.DEAD);
 		boxSprite.SetSprite("box_02");
 		labelSprite.SetSprite(_labels[2 * boxType + 1]);
 		buoySprite.SetSprite("box_float_02");

@@ -19,6 +19,7 @@ public class Explosive : Interactive
 
 	void Start ()
 	{
+		base.Start ();
 		mWofCamera = Camera.main.GetComponent<WofCamera>();
 		mExplosionPool = ObjectPoolManager.GetPool (uwExplosion.name);
 	}

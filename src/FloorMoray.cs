@@ -12,6 +12,7 @@ public class FloorMoray : Interactive
 
 	void Start ()
 	{
+		base.Start ();
 		_bubblesObjPool = ObjectPoolManager.GetPool("UWRisingBubbles");
 	}
 

@@ -37,8 +37,7 @@ public class GravityBeam : MonoBehaviour
 		
 		for (int i = 0; i < _beamSnakingRays.Length; ++i)
 		{
-			// Copies are made once and reused; a beam longer than five sprite lengths runs past
-			// the array.
+			// Copies are made once and reused; a beam longer than five sprite lengths uses all five.
 			_beamSnakingRays[i] = Instantiate(beamSnakingRay, transform.position, transform.rotation) as tk2dClippedSprite;
 			
 			_beamSnakingRays[i].transform.parent = beamRaySprite.transform.parent;
@@ -56,7 +55,7 @@ public class GravityBeam : MonoBehaviour
 		float totalLength = Vector3.Magnitude(targetWorld - origin);
 		
 		//Depending on how long the beam is, we send more or fewer snake sprites
-		int snakeSpritesQty = Mathf.CeilToInt(totalLength / beamSnakingRayLength);
+		int snakeSpritesQty = Mathf.Min(Mathf.CeilToInt(totalLength / beamSnakingRayLength), _beamSnakingRays.Length);
 		
 		for (int i = 0; i < snakeSpritesQty; ++i)
 		{

@@ -147,13 +147,15 @@ public class Hero : GameEntity {
 	private int n = 0;
 
 	/// <summary>
-	/// Death triggers only when health reaches exactly 0.
+	/// Death triggers when health reaches 0 or below; health never shows below 0, and a dead hero
+	/// takes no more damage.
 	/// </summary>
 	public void Damage(int damage) {
+		if (_health <= 0) return;
 		_health -= damage;
 		
 		GlowDamage();
-		if (_health == 0) {
+		if (_health <= 0) {
 			n++;
 			print ("YOU LOST " + n + " TIMES MOTHERFUCKER!");
 			_health = 0;
@@ -228,11 +230,11 @@ public class Hero : GameEntity {
 	}
 
 	/// <summary>
-	/// Ignores an out-of-range index or the weapon already held. The old weapon is deactivated and
-	/// the new one activated only after the swap animation finishes.
+	/// Ignores an out-of-range index or the weapon already held, unless a swap is under way. The old
+	/// weapon is deactivated and the new one activated only after the swap animation finishes.
 	/// </summary>
 	private IEnumerator SwitchToWeaponCoroutine(int weaponIndex) {
-    	if ((weaponIndex < weaponStash.Count) && (weaponIndex != weaponStash.IndexOf(_currentWeapon))) {
+    	if ((weaponIndex < weaponStash.Count) && (weaponIndex != weaponStash.IndexOf(_currentWeapon) || _heroArmFrontAnim.IsPlaying("JacketArmSwapWeapon"))) {
     		
     		ReleaseTrigger();
 

@@ -20,6 +20,7 @@ public class Impaler : Interactive
 
 	void Start ()
 	{
+		base.Start ();
 		mEnemiesImpaled = new List<GameObject> ();
 	}
 	

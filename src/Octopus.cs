@@ -50,13 +50,15 @@ public class Octopus : NormalEnemy
 	void ReleaseBubbles ()
 	{
 		SimpleParticle bubble = _bubblesObjPool.Get () as SimpleParticle;
-		bubble.Reset (transform.position + bubbleOffset, Quaternion.identity);
+		if (bubble != null)
+			bubble.Reset (transform.position + bubbleOffset, Quaternion.identity);
 	}
 
 	void SpawnSpike (Vector3 offset, Quaternion rotation)
 	{
 		EnemyProjectile projectile = _projectilePool.Get () as EnemyProjectile;
-		projectile.Reset (transform.position + offset + fireOffset, rotation);
+		if (projectile != null)
+			projectile.Reset (transform.position + offset + fireOffset, rotation);
 	}
 
 	/// <summary>

@@ -111,6 +111,7 @@ public class Pickup : GameEntity
 		}
 		
 		mPickupData = pickupTypes[mType];
+		mainAnim.AnimationCompleted = null;
 		
 		glowAnim.Sprite.enabled = mPickupData.glowEnabled;
 		
@@ -156,8 +157,8 @@ public class Pickup : GameEntity
 		if (mPickupData.pickupAnimName != string.Empty) {
 			mainAnim.enabled = true;
 			mainAnim.Play(mPickupData.pickupAnimName);
-			// The completion handler replaces any earlier one and hides the pickup, which returns
-			// it to its pool.
+			// The completion handler hides the pickup, which returns it to its pool; Reset clears
+			// it.
 			mainAnim.AnimationCompleted = delegate(tk2dSpriteAnimator spriteAnim, tk2dSpriteAnimationClip spriteClip) {
 				gameObject.SetActive(false);
 			};

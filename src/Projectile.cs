@@ -59,8 +59,8 @@ public class Projectile : GameEntity
 		_impactPool = ObjectPoolManager.GetPool("BulletImpact");
 		
 		mHero = GameObject.Find("Hero").GetComponent<Hero>();
-		// Homing aims once, at the hero's position when Start runs; a pooled projectile reused
-		// later keeps that acceleration until Reset restores the inspector values.
+		// Homing aims at the hero's position when Start runs, and again at each Reset of a pooled
+		// projectile.
 		if (trajectory == Trajectory.HOMING && mHero != null)
 		{
 			SetHomingTarget(mHero.transform.position);
@@ -153,7 +153,7 @@ public class Projectile : GameEntity
 		// to reflect by.
 		normal = new Vector2(normal.y * Mathf.Sign(mSpeed.x), normal.x * Mathf.Sign(mSpeed.y)).normalized;
 		
-		float rotacionEntrada = transform.eulerAngles.z;
+		float rotacionEntrada = transform.eulerAngles.z * Mathf.Deg2Rad;
 		float modVelocidad = mSpeed.magnitude;
 		
 		Vector2 movimientoEntrada = new Vector2(modVelocidad * Mathf.Abs(Mathf.Cos(rotacionEntrada)), modVelocidad * Mathf.Sin(rotacionEntrada)).normalized;
@@ -213,15 +213,15 @@ public class Projectile : GameEntity
 
 		if (mSpeed.y == 0)
 		{
-			// Flight time along x; the y acceleration that covers deltay in that time is deltay /
-			// t². With deltax 10, speed.x 5 and deltay 8: t is 2 and acceleration.y is 2.
+			// Flight time along x; the y acceleration that covers deltay in that time is 2 deltay /
+			// t². With deltax 10, speed.x 5 and deltay 8: t is 2 and acceleration.y is 4.
 			segundos = deltax / mSpeed.x;
-			mAcceleration = new Vector2(0, deltay / (segundos * segundos));
+			mAcceleration = new Vector2(0, 2 * deltay / (segundos * segundos));
 		}
 		else if (mSpeed.x == 0)
 		{
 			segundos = deltay / mSpeed.y;
-			mAcceleration = new Vector2(deltax / (segundos * segundos), 0);
+			mAcceleration = new Vector2(2 * deltax / (segundos * segundos), 0);
 		}
 		else
 		{
@@ -246,5 +246,9 @@ public class Projectile : GameEntity
 		// Reset.
 		mSpeed = speed;
 		mAcceleration = acceleration;
+		if (trajectory == Trajectory.HOMING && mHero != null)
+		{
+			SetHomingTarget(mHero.transform.position);
+		}
 	}
 }

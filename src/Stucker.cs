@@ -9,6 +9,7 @@ public class Stucker : Interactive
 
 	void Start ()
 	{
+		base.Start ();
 		_bubblePool = ObjectPoolManager.GetPool ("UWRisingBubbles");
 		StartCoroutine (RandomBubble ());
 	}

@@ -42,9 +42,8 @@ public class TrackingManager : MonoBehaviour {
         public int loot;
         
         public void calculateStats() {
-            // Integer division: 3 kills from 10 shots gives 0, and any value below 1 becomes 0; no
-            // shots also gives 0.
-            accuracy = shotsFired > 0 ? enemiesKilled/shotsFired : 0;
+            // A whole percentage: 3 kills from 10 shots gives 30; no shots gives 0.
+            accuracy = shotsFired > 0 ? enemiesKilled * 100 / shotsFired : 0;
         }
     }
 }

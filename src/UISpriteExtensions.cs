@@ -34,7 +34,7 @@ public static class UISpriteExtensions {
     /// <param name="duration">Fade duration</param>
     public static void FadeIn(this UISprite uiTexture, float duration) {
         // The color stays black while alpha drops to 0, uncovering what is behind the sprite.
-        TweenColor.Begin(uiTexture.gameObject, duration, Color.black);
+        TweenColor.Begin(uiTexture.gameObject, duration, new Color(0, 0, 0, 0));
         TweenAlpha.Begin(uiTexture.gameObject, duration, 0f);
     }
 }

@@ -184,5 +184,6 @@ public class WofAudioManager : MonoBehaviour
 			source.volume -= fadeRate * Time.deltaTime;
 			yield return null;
 		}
+		source.Stop();
 	}
 }

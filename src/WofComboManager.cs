@@ -91,7 +91,7 @@ public class WofComboManager : MonoBehaviour
 					// Example: score 100 with 3 hits gives 100 * 1.75 = 175. comboStrings needs an
 					// entry for every count from 2 up.
 					int score = (int) (info.score * (1 + (.25 * info.enemiesSubmitted)));
-					instance.StartCoroutine(LoadComboText(info.screenPosition, specialComboColor, instance.specialOutlineColor, instance.nameOutlineThickness,
+					instance.StartCoroutine(LoadComboText(info.screenPosition, specialComboColor, instance.specialOutlineColor, instance.specialOutlineThickness,
 					                                      comboStrings[info.enemiesSubmitted - 2], score));
 
 					mHero.AddWill(score);
@@ -109,7 +109,7 @@ public class WofComboManager : MonoBehaviour
 				if (info.enemiesSubmitted >= 2)
 				{
 					int score = (int) (info.score * (1 + (.25 * info.enemiesSubmitted)));
-					instance.StartCoroutine(LoadComboText(info.screenPosition, specialComboColor, instance.specialOutlineColor, instance.nameOutlineThickness,
+					instance.StartCoroutine(LoadComboText(info.screenPosition, specialComboColor, instance.specialOutlineColor, instance.specialOutlineThickness,
 					                                      comboStrings[info.enemiesSubmitted - 2], score));
 
 					mHero.AddWill(score);

@@ -41,9 +41,9 @@ public class WofSaveManager : MonoBehaviour
 		// =========================
 		// Save Weapons unlocked
 		// =========================
-		PlayerPrefsX.SetBool(Stats.GRAVGUN_UNLOCKED, false);
-		PlayerPrefsX.SetBool(Stats.SHIELD_UNLOCKED, false);
-		PlayerPrefsX.SetBool(Stats.ROCKET_LAUNCHER_UNLOCKED, false);
+		PlayerPrefsX.SetBool(Stats.GRAVGUN_UNLOCKED, PlayerPrefsX.GetBool(Stats.GRAVGUN_UNLOCKED));
+		PlayerPrefsX.SetBool(Stats.SHIELD_UNLOCKED, PlayerPrefsX.GetBool(Stats.SHIELD_UNLOCKED));
+		PlayerPrefsX.SetBool(Stats.ROCKET_LAUNCHER_UNLOCKED, PlayerPrefsX.GetBool(Stats.ROCKET_LAUNCHER_UNLOCKED));
 	
 		// =========================
 		// Save kills

@@ -225,6 +225,11 @@ public class LevelTests
 		Assert.Equal(2, Game.Shown("ShotgunShell").Length);
 		Game.Run(0.5f);
 		Near(0, Mathf.DeltaAngle(0, TransformOf("ShotgunBarrel").localEulerAngles.z), 1);
+		// A burst of one shot.
+		Take("Weapon2");
+		Build.Set(Game.Get<BurstWeapon>("BurstRifle"), "burstQuantity", 1);
+		Shoot(1500, 540);
+		Assert.False(float.IsNaN(Game.Shown("BurstBullet").Single().transform.position.x));
 	}
 
 	// Until the weapon is empty: the burst rifle held, then the shuriken weapon clicked about seven
@@ -328,9 +333,12 @@ public class LevelTests
 		Assert.Null(TransformOf("Octopus").parent);
 		Assert.True(Active("GravityOrb"));
 		Assert.True(Game.Get<tk2dSprite>("GravityOrb").scale.x > 2);
+		// A beam longer than its five snaking sprites reach.
+		Game.Get<GravityBeam>("GravityBeam").PointBeam(TransformOf("GravityBeam").position, new Vector3(5000, 540, 0), 0);
 		Release();
 		Assert.False(Active("GravityBeam"));
 		foreach (string e in enemies) Assert.Null(TransformOf(e).parent);
+		foreach (string e in enemies.Take(3)) Assert.False(Game.Get<Rigidbody>(e).isKinematic);
 		Assert.True(Game.Get<Wasp>("Wasp2").IsInState(GameEntity.EntityState.NORMAL));
 	}
 
@@ -348,6 +356,11 @@ public class LevelTests
 		Assert.Equal("GravityGunPreview", Game.Get<UISprite>("CurrentWeaponPreview").spriteName);
 		Take("NextWeapon");
 		Assert.True(Active("AssaultRifle"));
+		// Back to the held weapon while the swap to another is under way.
+		Press("Weapon2");
+		Take("Weapon1");
+		Assert.True(Active("AssaultRifle"));
+		Assert.Equal("JacketArmFront", Clip("JacketArm"));
 		Take("Weapon8");
 		Assert.True(Active("AssaultRifle"));
 		Take("Weapon3");
@@ -442,6 +455,12 @@ public class LevelTests
 		Assert.Equal(new[] { 60 }, speeds[2]);
 		Assert.Equal(new[] { 24 }, speeds[4]);
 		Assert.Equal(new[] { 60 }, speeds[7]);
+		// With no spike or bubble left in the pools the octopus fires nothing, and fires again later.
+		object spikes = Game.Field(octopus, "_projectilePool"), bubbles = Game.Field(octopus, "_bubblesObjPool");
+		Build.Set(Build.Set(octopus, "_projectilePool", new ObjectPool<MonoBehaviour>("None")), "_bubblesObjPool", new ObjectPool<MonoBehaviour>("None"));
+		Assert.DoesNotContain("Exception", Game.Output(() => Game.Run(3)));
+		Build.Set(Build.Set(octopus, "_projectilePool", spikes), "_bubblesObjPool", bubbles);
+		Assert.True(RunUntil(() => Game.Shown("OctopusSpike").Length > 0, 3));
 		SkipTo(19.5f);
 		Crustacean crab = Game.Get<Crustacean>("Crustacean");
 		speeds = Speeds(crab, 2);
@@ -676,6 +695,8 @@ public class LevelTests
 		Assert.True(RunUntil(() => WofAudioManager.IsPlaying(Game.Get<Boat>("Boat").boatSound), 2), "the boat's engine is heard");
 		ShootAt("DropBox");
 		Assert.True(RunUntil(() => Game.Shown("Glass").Length == 1, 1.5f));
+		ShootAt("DropBox");
+		Assert.False(RunUntil(() => Game.Shown("Glass").Length > 1, 1.5f), "a broken box drops nothing more");
 		Assert.Equal("box_02", Game.Get<tk2dSprite>("DropBoxBox").CurrentSprite.name);
 		Assert.Equal("LabelGlassBroken", Game.Get<tk2dSprite>("DropBoxLabel").CurrentSprite.name);
 		Assert.Equal("box_float_02", Game.Get<tk2dSprite>("DropBoxBuoy").CurrentSprite.name);
@@ -687,6 +708,7 @@ public class LevelTests
 	public void Job11_ShotAnemoneBurstsLightningThatFriesTheWaspAboveItAndAShotImpalerBreaks()
 	{
 		Game.Load(Level);
+		Assert.False(Active("StalactiteBase"), "the far impaler is hidden");
 		SkipTo(15.5f);
 		Assert.True(RunUntil(() => Active("AnemoneBody") && Active("WaspZapBody"), 1));
 		ShootAt("AnemoneBody");
@@ -699,6 +721,7 @@ public class LevelTests
 		Assert.Contains("Anemone Zap!", Game.FloatingTexts());
 		Assert.True(RunUntil(() => Game.Get<BoxCollider>("AnemoneBody").enabled, 1));
 		SkipTo(25);
+		Assert.True(Game.Get<Impaler>("Impaler").IsInState(GameEntity.EntityState.NORMAL));
 		ShootAt("Impaler");
 		Assert.True(RunUntil(() => !Active("StalactiteBase"), 1.5f));
 		Assert.True(Active("StalactiteTop"));
@@ -718,6 +741,12 @@ public class LevelTests
 		Assert.True(RunUntil(() => !rifleAmmo.gameObject.activeSelf, 0.5f));
 		Assert.True(RunUntil(() => Clip("PickupCoinItem") == "coin_get", 2.5f));
 		Assert.Equal("10", Game.Label("LabelCash"));
+		// Reused with a clip that plays once, it stays when that clip ends.
+		Pickup coin = Game.Get<Pickup>("PickupCoin");
+		coin.coinData.spriteAnimName = "pickup_get";
+		coin.Reset(TransformOf("Hero").position + new Vector3(600, 300, 0), Quaternion.identity, PICKUP.COIN);
+		Game.Run(0.5f);
+		Assert.True(coin.gameObject.activeSelf);
 		Assert.False(Active("PickupRocketAmmo"));
 		Take("Weapon5");
 		Assert.Equal("8", Game.Label("LabelAmmo"));
@@ -958,7 +987,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void HeroDiesOnlyWhenHealthComesToExactlyZeroAndHealthAndShieldEnergyAreCapped()
+	public void HeroDiesWhenDamageTakesHealthToZeroOrBelowAndHealthAndShieldEnergyAreCapped()
 	{
 		Game.Load(Level);
 		Hero hero = Game.Get<Hero>("Hero");
@@ -966,15 +995,12 @@ public class LevelTests
 		shield.AddEnergy(5);
 		Assert.Equal(2, shield.GetEnergy());
 		Assert.Equal("11", Blocks("ShieldBlock", 2));
-		hero.Damage(4);
-		Game.Run(2);
-		Assert.Equal(-1, hero.health);
-		Assert.Equal(1, Time.timeScale);
-		Assert.False(Active("RetryMenu"));
 		hero.AddHealth(9);
 		Assert.Equal(3, hero.health);
 		Assert.Equal("111", Blocks("HealthBlock", 3));
-		hero.Damage(3);
+		hero.Damage(4);
+		Assert.Equal(0, hero.health);
+		Assert.Equal("000", Blocks("HealthBlock", 3));
 		Assert.True(RunUntil(() => Time.timeScale == 0, 2));
 		Assert.True(Active("RetryMenu"));
 	}
@@ -1011,6 +1037,45 @@ public class LevelTests
 			kinds.Add(pickup.type);
 		}
 		Assert.Equal(new[] { PICKUP.ASSAULT_RIFLE_AMMO, PICKUP.ROCKET_LAUNCHER_AMMO, PICKUP.HEALTH, PICKUP.SHIELD }, kinds.OrderBy(k => k));
+	}
+
+	// A projectile with the fields an editor would set before it wakes.
+	static Projectile MakeShot(string name, Projectile.Trajectory path, float speedX, Vector3 at, float angle, bool bounce)
+	{
+		GameObject go = Build.Obj(name, null, at.x, at.y);
+		go.SetActive(false);
+		go.transform.rotation = Quaternion.Euler(0, 0, angle);
+		Build.Sprite(go, name, 20, 10);
+		Build.Box(go, 20, 10);
+		Build.Body(go);
+		Projectile shot = go.AddComponent<Projectile>();
+		shot.trajectory = path;
+		shot.speed = new Vector2(speedX, 0);
+		shot.bounceOnImpact = bounce;
+		shot.disappearOnImpact = false;
+		shot.impactSounds = new AudioClip[0];
+		go.SetActive(true);
+		return shot;
+	}
+
+	[Fact]
+	public void ShotsBounceMirroredOffTheFloorAndHomingShotsReachTheHerosPlaceEachTimeTheyAreReset()
+	{
+		Game.Load(Level);
+		Vector3 floor = Camera.main.ScreenToWorldPoint(new Vector3(1200, 0, 0));
+		Projectile bouncer = MakeShot("Bouncer", Projectile.Trajectory.LINEAR, 300, new Vector3(floor.x, 140, 0), -30, true);
+		Assert.True(RunUntil(() => Mathf.DeltaAngle(0, bouncer.transform.eulerAngles.z) > 0, 1));
+		Near(30, Mathf.DeltaAngle(0, bouncer.transform.eulerAngles.z), 1);
+
+		Transform hero = TransformOf("Hero");
+		Projectile homing = MakeShot("Homing", Projectile.Trajectory.HOMING, -300, hero.position, 0, false);
+		// The first flight is aimed in Start, the second, from the reused shot, in Reset.
+		foreach (float height in new[] { 100f, -100f }) {
+			Vector3 target = hero.position;
+			homing.Reset(target + new Vector3(300, height, 0), Quaternion.identity);
+			Assert.True(RunUntil(() => homing.transform.position.x <= target.x, 3));
+			Near(target.y, homing.transform.position.y, 12);
+		}
 	}
 
 	class Token : MonoBehaviour { }

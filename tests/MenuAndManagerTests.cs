@@ -253,7 +253,9 @@ public class MenuAndManagerTests : IDisposable
 
 		PlayerPrefs.SetInt("MAX_LEVEL_SCOREUnderwater_1", 100);
 		PlayerPrefs.SetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED, "Underwater_3");
+		PlayerPrefsX.SetBool(WofSaveManager.Stats.GRAVGUN_UNLOCKED, true);
 		save.SaveStats();
+		Assert.True(PlayerPrefsX.GetBool(WofSaveManager.Stats.GRAVGUN_UNLOCKED));
 		Assert.Equal("Underwater_3", PlayerPrefs.GetString(WofSaveManager.Stats.LAST_LEVEL_COMPLETED));
 		Assert.Equal(300, PlayerPrefs.GetInt("MAX_LEVEL_SCOREUnderwater_1"));
 		Assert.Equal(4, PlayerPrefs.GetInt(WofSaveManager.Stats.TOTAL_KILLS));
@@ -317,16 +319,16 @@ public class MenuAndManagerTests : IDisposable
 		Assert.False(WofAudioManager.IsPlaying(twice));
 
 		AudioClip fading = Sound("Fading");
-		WofAudioManager.PlaySound(fading);
+		WofAudioManager.PlaySound(fading, true);
 		AudioSource source = audio.GetComponents<AudioSource>().Single(s => s.clip == fading && s.isPlaying);
 		WofAudioManager.FadeOutSound(fading, 1);
 		Game.Run(0.5f);
 		Assert.InRange(source.volume, 0.3f, 0.7f);
 		Game.Run(0.7f);
 		Assert.True(source.volume <= 0);
-		// The faded source, handed out again, plays at the manager's volume.
-		WofAudioManager.StopSound(fading);
+		// The faded looping source stops, and handed out again plays at the manager's volume.
 		Game.Run(0.1f);
+		Assert.False(WofAudioManager.IsPlaying(fading));
 		AudioClip next = Sound("AfterFade");
 		WofAudioManager.PlaySound(next);
 		Assert.Same(next, source.clip);
@@ -358,7 +360,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_TrackingManagerCountsKillsAndShotsComputesIntegerAccuracyAndResets()
+	public void Job22_TrackingManagerCountsKillsAndShotsComputesAccuracyAsAPercentageAndResets()
 	{
 		Game.Load(Level);
 		TrackingManager tracking = Game.Get<TrackingManager>("TrackingManager");
@@ -370,13 +372,13 @@ public class MenuAndManagerTests : IDisposable
 		TrackingManager.calculateLevelStats();
 		Assert.Equal(3, count("enemiesKilled"));
 		Assert.Equal(10, count("shotsFired"));
-		Assert.Equal(0, count("accuracy"));
+		Assert.Equal(30, count("accuracy"));
 		TrackingManager.resetLevelTracking();
 		Assert.Equal(0, count("enemiesKilled"));
 		for (int i = 0; i < 4; i++) TrackingManager.enemyKilled();
 		for (int i = 0; i < 2; i++) TrackingManager.fireShot();
 		TrackingManager.calculateLevelStats();
-		Assert.Equal(2, count("accuracy"));
+		Assert.Equal(200, count("accuracy"));
 	}
 
 	[Fact]
@@ -433,6 +435,13 @@ public class MenuAndManagerTests : IDisposable
 		quad.FadeIn(0.2f);
 		Game.Run(0.3f);
 		Assert.Equal(new Color(0, 0, 0, 0), quad.color);
+		// On a sprite whose alpha tween came before its color tween.
+		UISprite fresh = Build.UISpr("Fresh", quad.transform.parent.gameObject, 0, 0, "Fresh");
+		TweenAlpha.Begin(fresh.gameObject, 0.1f, 1f);
+		Game.Run(0.2f);
+		fresh.FadeIn(0.2f);
+		Game.Run(0.3f);
+		Assert.Equal(new Color(0, 0, 0, 0), fresh.color);
 	}
 
 	[Fact]
