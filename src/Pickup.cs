@@ -4,6 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
+/// ANY comes first, so its underlying value is 0.
+/// </summary>
+public enum PICKUP { ANY, ASSAULT_RIFLE_AMMO, ROCKET_LAUNCHER_AMMO, HEALTH, SHIELD, COIN }
+
+/// <summary>
 /// Bouncing collectible whose look, value and sound come from the PickupData picked by its type.
 /// </summary>
 public class Pickup : GameEntity
