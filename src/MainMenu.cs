@@ -75,7 +75,7 @@ public class MainMenu : MonoBehaviour {
     private void FadeInButton(GameObject button, float duration) {
         UIWidget[] uiWidgets = button.GetComponentsInChildren<UIWidget>();
         for (int i = 0; i < uiWidgets.Length; i++)
-            TweenAlpha.Begin(uiWidgets[i].gameObject, 0.5f, 1);
+            TweenAlpha.Begin(uiWidgets[i].gameObject, duration, 1);
     }
     
     private void BringFromSides(WidgetHide widgetHide, float duration) {

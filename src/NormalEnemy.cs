@@ -110,9 +110,9 @@ public abstract class NormalEnemy : Enemy
 			switch (collision.gameObject.tag) {
 				case "Bullet":
 				case "Blowup":
-					// Bit 1 of attributes is set by Freeze, so only frozen corpses shatter when
-					// hit by a bullet or blast.
-					if ((attributes&1) == 1) {
+					// The FROZEN flag is set by Freeze, so only frozen corpses shatter when hit by a
+					// bullet or blast.
+					if ((attributes & FROZEN) == FROZEN) {
 						FrozenBreak();	
 					}
 					break;
@@ -178,7 +178,7 @@ public abstract class NormalEnemy : Enemy
 		// Die disables the collider, so it is re-enabled for FrozenBreak to receive later hits.
 		Die(null);
 		mainAnim.Play("freeze");
-		AddAttributes(1);
+		AddAttributes(FROZEN);
 		mainAnim.collider.enabled = true;
 		
 		// Frozen kills score a fixed 20 with a combo label instead of mBaseScore.
