@@ -15,7 +15,7 @@ public class Anemone : Interactive
 		switch (otherObject.tag) {
 		case "Enemy":
 			{
-				NormalEnemy enemy = (NormalEnemy)otherObject.GetComponent<NormalEnemy>();
+				NormalEnemy enemy = otherObject.GetComponent<NormalEnemy>();
 				if (enemy.WasDraggedToDeath()) 
 					WofComboManager.SubmitNameCombo(this, collision.contacts[0].point);
 				break;

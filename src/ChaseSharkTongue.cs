@@ -14,7 +14,7 @@ public class ChaseSharkTongue : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		tongueSprite = (tk2dSprite)gameObject.GetComponent<tk2dSprite> ();
+		tongueSprite = gameObject.GetComponent<tk2dSprite> ();
 		_damageGlowChain = new GoTweenChain();
 		// Captured once here, so a colour change made later is lost after the first flash.
 		Color originalColor = tongueSprite.color;

@@ -43,7 +43,7 @@ public class Explosive : Interactive
 			break;
 		default:
 			// Any other object has a force applied to it
-			if ((bool)collisionObject.rigidbody) {
+			if (collisionObject.rigidbody) {
 				StartCoroutine (Explode (collisionObject));
 			}
 			break;

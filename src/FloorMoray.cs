@@ -22,7 +22,7 @@ public class FloorMoray : Interactive
 		switch (otherObject.tag) {
 		case "Enemy":
 			{
-				NormalEnemy enemy = (NormalEnemy)otherObject.GetComponent<NormalEnemy> ();
+				NormalEnemy enemy = otherObject.GetComponent<NormalEnemy> ();
 				morayHead.collider.enabled = false;
 				morayHead.Play ("bite");
 				PlaySound (morayEatSound);

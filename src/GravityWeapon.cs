@@ -55,7 +55,7 @@ public class GravityWeapon : Weapon
 	public override string GetAmmoAsString()
 	{
 		// Ammo shown as a percentage of maxAmmo: 30 of 60 gives "50%".
-		return ("" + ((((float)_ammo * 100)) / (float)maxAmmo) + "%");
+		return "" + ((float)_ammo * 100 / maxAmmo) + "%";
 	}
 	
 	public override bool HasAmmo()

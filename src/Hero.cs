@@ -107,7 +107,7 @@ public class Hero : GameEntity {
 
 		_heroArmFrontAnim.renderer.sharedMaterial.shader = Shader.Find("LitTintAdditiveVertexColor");
 
-		mAnimator = GameObject.Find(("HeroBounce")).GetComponent<Animator>();
+		mAnimator = GameObject.Find("HeroBounce").GetComponent<Animator>();
 
 		mAnimator.Play("HeroBounce");
 		

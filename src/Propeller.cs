@@ -9,7 +9,7 @@ public class Propeller : Interactive
 		GameObject otherObject = collision.gameObject;
 		switch (otherObject.tag) {
 		case "Enemy":
-			NormalEnemy enemy = (NormalEnemy)otherObject.GetComponent<NormalEnemy> ();
+			NormalEnemy enemy = otherObject.GetComponent<NormalEnemy> ();
 			// Scores only after the propeller is loose, or when the enemy was dragged into it.
 			if(!rigidbody.isKinematic || enemy.WasDraggedToDeath())
 				WofComboManager.SubmitNameCombo(this, collision.contacts[0].point);

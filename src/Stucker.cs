@@ -20,7 +20,7 @@ public class Stucker : Interactive
 		switch (otherObject.tag) {
 		case "Enemy":
 			{
-				NormalEnemy nrmlEnemy = (NormalEnemy)otherObject.GetComponent<NormalEnemy> ();
+				NormalEnemy nrmlEnemy = otherObject.GetComponent<NormalEnemy> ();
 				PlaySound (stuckSounds [Random.Range (0, stuckSounds.Length)]);
 				if (nrmlEnemy.WasDraggedToDeath())
 					WofComboManager.SubmitNameCombo(this, collision.contacts[0].point);

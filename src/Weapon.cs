@@ -102,7 +102,7 @@ public abstract class Weapon : GameEntity
 	/// </summary>
 	protected void UpdateAmmoPercent ()
 	{
-		int percent = (int)((float)_ammo / (float)maxAmmo * 100.0f);
+		int percent = (int)((float)_ammo / maxAmmo * 100.0f);
 		WofUIManager.UpdateAmmo(percent);
 	}
 }

@@ -122,7 +122,7 @@ public class WofLevelData : MonoBehaviour
 	{
 		// Kills divided by shots, so several kills from one shot can go above 100%. Zero shots
 		// gives 0 instead of dividing by zero.
-		return shotsFired > 0 ? ((float) enemiesKilled/ (float) shotsFired) * 100  : 0;
+		return shotsFired > 0 ? ((float) enemiesKilled / shotsFired) * 100  : 0;
 	}
 	
 	/// <summary>
