@@ -57,7 +57,6 @@ public class Impaler : Interactive
 			if (mEnemiesImpaled.Count == MAX_ENEMIES) {
 				StartCoroutine (BreakWithEnemies());
 			} else {
-				NormalEnemy en = (NormalEnemy)otherObject.GetComponent<NormalEnemy>();
 				WofComboManager.SubmitNameCombo(this, transform.position);
 			}
 			break;

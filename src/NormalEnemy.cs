@@ -40,8 +40,7 @@ public abstract class NormalEnemy : Enemy
 	{
 		// Only NORMAL starts the fire loop; other states rely on whoever switched to them to stop
 		// it.
-		EntityState state = mCurrentState;			
-		switch (state) {
+		switch (mCurrentState) {
 			case EntityState.NORMAL:
 				StartCoroutine("FireCoroutine");
 				mainAnim.Play("main");

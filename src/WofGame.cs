@@ -19,7 +19,6 @@ public class WofGame : MonoBehaviour
 		 mainCamPos = Camera.main.transform.position;
 
 		Vector2 nativeResolution = Camera.main.GetComponent<tk2dCamera>().NativeResolution;
-		Rect rect = Camera.main.pixelRect;
 		
 		CAM_CIRCLE_DIST = (nativeResolution/2).magnitude;
 	}

@@ -140,13 +140,11 @@ public class WofLevelData : MonoBehaviour
 
 	public static void ResetLevelStats()
 	{
-		int temp = 0;
-		shotsFired = temp;
-		combos = temp;
-		levelWill = temp;
-		levelScore = temp;
-		enemiesKilled = temp;
-		combos = temp;
-		levelCash = temp;
+		shotsFired = 0;
+		combos = 0;
+		levelWill = 0;
+		levelScore = 0;
+		enemiesKilled = 0;
+		levelCash = 0;
 	}
 }

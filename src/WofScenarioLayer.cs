@@ -70,7 +70,7 @@ public class WofScenarioLayer : MonoBehaviour
 		if(componentWofCamera)
 		{
 			// Stays at zero if the camera has no WofCamera.
-			_initialPos = Camera.main.GetComponent<WofCamera>().cameraStartReference;
+			_initialPos = componentWofCamera.cameraStartReference;
 		}
 	}
 	
