@@ -87,11 +87,11 @@ public class BeamEnd : MonoBehaviour
 	
 	void OnCollisionEnter(Collision collision)
 	{
-		GameObject otherO = collision.gameObject;
+		GameObject otherObject = collision.gameObject;
 		
-		if (_draggedEntities.Count < MAX_DRAG_ENTITIES && otherO.tag == "Enemy")
+		if (_draggedEntities.Count < MAX_DRAG_ENTITIES && otherObject.tag == "Enemy")
 		{
-			GameEntity entity = otherO.GetComponent<GameEntity>();
+			GameEntity entity = otherObject.GetComponent<GameEntity>();
 			// Repeated collisions with an enemy already held add nothing.
 			if (!_draggedEntities.Contains(entity))
 			{
@@ -105,8 +105,8 @@ public class BeamEnd : MonoBehaviour
 				entity.rigidbody.isKinematic = true;
 				
 				//Calculate the gravity orb scale based on the distance of the dragged entities
-				float longuestDist = 0.0f;
-				int longuestIndex = 0;
+				float longestDist = 0.0f;
+				int longestIndex = 0;
 				for (int i = 0; i < _draggedEntities.Count; i++)
 				{
 					// Distances are in screen pixels, so the orb size follows what the player
@@ -115,24 +115,24 @@ public class BeamEnd : MonoBehaviour
 					
 					//We don't need the distance, so sqrMagnitude it is
 					float distanceMag = distance.sqrMagnitude;
-					if (distanceMag > longuestDist)
+					if (distanceMag > longestDist)
 					{
-						longuestDist = distanceMag;
-						longuestIndex = i;
+						longestDist = distanceMag;
+						longestIndex = i;
 					}
 				}
 				
 				//Before scale we need to know the size of the enemy that is farther away in terms of the radius of its bounding circle
-				float maxObjRadius = _draggedEntities[longuestIndex].GetComponentInChildren<tk2dSprite>().GetBounds().size.magnitude;
+				float maxObjRadius = _draggedEntities[longestIndex].GetComponentInChildren<tk2dSprite>().GetBounds().size.magnitude;
 				
 				// Adds a third of the farthest enemy's bounds diagonal so the orb reaches past its
 				// centre. A 100 px distance and 30 px diagonal give 110.
-				longuestDist = Mathf.Sqrt(longuestDist) + (maxObjRadius / 3);
+				longestDist = Mathf.Sqrt(longestDist) + (maxObjRadius / 3);
 				
 				// Twice the radius over the orb's own size gives the scale; at 110 and a 55 px
 				// orb, scale is 4.
-				float newScaleX = (longuestDist / _gravityOrbSize.x) * 2;
-				float newScaleY = (longuestDist / _gravityOrbSize.y) * 2;
+				float newScaleX = (longestDist / _gravityOrbSize.x) * 2;
+				float newScaleY = (longestDist / _gravityOrbSize.y) * 2;
 				
 				_gravityOrbSprite.scale = new Vector3(newScaleX, newScaleY);
 				

@@ -13,7 +13,7 @@ public class Enemy : GameEntity {
 
 	[SerializeField]
 	protected int mBaseWill;
-	public int basewill { get { return mBaseWill; } }
+	public int baseWill { get { return mBaseWill; } }
 
 	public Color bloodColor;
 	public Color ashColor;

@@ -144,7 +144,7 @@ public class Hero : GameEntity {
         }
    	}
 
-	private int n = 0;
+	private int _timesLost = 0;
 
 	/// <summary>
 	/// Death triggers when health reaches 0 or below; health never shows below 0, and a dead hero
@@ -156,8 +156,8 @@ public class Hero : GameEntity {
 		
 		GlowDamage();
 		if (_health <= 0) {
-			n++;
-			print ("YOU LOST " + n + " TIMES MOTHERFUCKER!");
+			_timesLost++;
+			print ("YOU LOST " + _timesLost + " TIMES MOTHERFUCKER!");
 			_health = 0;
 			StartCoroutine(Die());
 		}

@@ -341,9 +341,9 @@ public abstract class NormalEnemy : Enemy
 		rigidbody.isKinematic = true;
 		transform.parent = crusher.transform;
 		RestoreColor();
-		Vector3 conctactPoint = collision.contacts[0].point;
-		conctactPoint.z = crusher.transform.position.z - 1;
-		transform.position = conctactPoint;
+		Vector3 contactPoint = collision.contacts[0].point;
+		contactPoint.z = crusher.transform.position.z - 1;
+		transform.position = contactPoint;
 		AshesBlood(5);	
 	}
 	
@@ -478,9 +478,9 @@ public abstract class NormalEnemy : Enemy
 		}
 	}
 	
-	protected void AshesSmoke (int numBubbles)
+	protected void AshesSmoke (int numAshes)
 	{
-		ParticlesRandom(_ashesObjPool, gameObject, ashColor, numBubbles);
+		ParticlesRandom(_ashesObjPool, gameObject, ashColor, numAshes);
 	}
 	
 	protected void AshesBlood (int numAshes)

@@ -53,14 +53,14 @@ public class ProjectileRocket : Projectile
 	{
 		PlaySound(explosionSound);
 		
-		GameObject otherO = collision.gameObject;
+		GameObject otherObject = collision.gameObject;
 		
 		SimpleParticle particle = _explosionPool.Get() as SimpleParticle;
 		particle.gameObject.SetActive(true);
 		
 		Vector3 pos = new Vector3(collision.contacts[0].point.x, collision.contacts[0].point.y, this.transform.position.z);
 		
-		particle.Reset(pos, otherO.transform.rotation);
+		particle.Reset(pos, otherObject.transform.rotation);
 		
 		Deactivate();
 	}

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class TrackingManager : MonoBehaviour {
 
-    private static ProfileTracker mProfilerTracker;
+    private static ProfileTracker mProfileTracker;
     private static LevelTracker mLevelTracker;
 
     // Use this for initialization
     void Start () {
 
         mLevelTracker = new LevelTracker();
-        mProfilerTracker = new ProfileTracker();
+        mProfileTracker = new ProfileTracker();
     }
 
     public static void enemyKilled() {

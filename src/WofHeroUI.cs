@@ -111,7 +111,7 @@ public class WofHeroUI : MonoBehaviour {
     /// Returns the delay after the last block, so the next group can carry on the stagger.
     /// </summary>
     private float MoveBlocks(GameObject blocksObject, float yDisappear, float initialDelay) {
-        float delayIte = initialDelay;
+        float delay = initialDelay;
         Transform blocks = blocksObject.transform; //the health blocks parent
 
         //for each block animate to initial position
@@ -121,18 +121,18 @@ public class WofHeroUI : MonoBehaviour {
             localChildPos.y = yDisappear;
             TweenPosition tween = TweenPosition.Begin(child.gameObject, 0.3f, localChildPos);
             tween.method = UITweener.Method.BounceIn;
-            tween.delay = delayIte;
+            tween.delay = delay;
 
             // Each block adds blocksDelayOffset, so the first block starts at initialDelay.
-            delayIte += blocksDelayOffset;
+            delay += blocksDelayOffset;
         }
 
-        return delayIte;
+        return delay;
     }
 
     private void MoveTapToSwap(Vector3 posWeaponSwap) {
         // The same one-second bounce is used for both showing and hiding the swap button.
-        TweenPosition PW_tweenPosition = TweenPosition.Begin(buttonTapToSwap.uiObject, 1.0f, posWeaponSwap);
-        PW_tweenPosition.method = UITweener.Method.BounceIn;
+        TweenPosition tween = TweenPosition.Begin(buttonTapToSwap.uiObject, 1.0f, posWeaponSwap);
+        tween.method = UITweener.Method.BounceIn;
     }
 }
