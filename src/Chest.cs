@@ -52,10 +52,10 @@ public class Chest : GameEntity
 			bubbles.gameObject.SetActive (true);
 		}
 		for (int i = 0; i < COINS; i++) {
-			Pickup _coin = _pickupPool.Get () as Pickup;
+			Pickup coin = _pickupPool.Get () as Pickup;
 			// Each coin lands within ±_coinDispersion of the offset point.
-			Vector3 _coinPosition = transform.position + _coinAppearOffset + new Vector3 (Random.Range (-_coinDispersion.x, _coinDispersion.x), Random.Range (-_coinDispersion.y, _coinDispersion.y), -1.0f);
-			_coin.Reset (_coinPosition, Quaternion.identity, PICKUP.COIN);
+			Vector3 coinPosition = transform.position + _coinAppearOffset + new Vector3 (Random.Range (-_coinDispersion.x, _coinDispersion.x), Random.Range (-_coinDispersion.y, _coinDispersion.y), -1.0f);
+			coin.Reset (coinPosition, Quaternion.identity, PICKUP.COIN);
 		}
 	}
 }

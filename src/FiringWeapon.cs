@@ -28,10 +28,10 @@ public class FiringWeapon : Weapon
 	
 	protected void Start()
 	{
-		HeroConfig mHeroConfig = GameObject.Find("HeroConfig").GetComponent<HeroConfig>();
+		HeroConfig heroConfig = GameObject.Find("HeroConfig").GetComponent<HeroConfig>();
 		// Picks the muzzle flash for the level type; any other type leaves it null and no flash is
 		// shown.
-		switch (mHeroConfig.levelType)
+		switch (heroConfig.levelType)
 		{
 			case HeroConfig.LevelType.UNDERWATER:
 				mMuzzleFlash = muzzleFlashUW;

@@ -88,14 +88,14 @@ public class Hero : GameEntity {
 			// The glow colours take each part's alpha so a tween changes only the tint, not the
 			// transparency.
 			_healthGlow.a = _pickupGlow.a = _damageGlow.a = tempColor.a;
-			GoTween chainIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _damageGlow).setEaseType(GoEaseType.ElasticOut));
-			GoTween pickupChainIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _pickupGlow).setEaseType(GoEaseType.ElasticOut));
-			GoTween healthChainIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _healthGlow).setEaseType(GoEaseType.ElasticOut));
-			GoTween chainOut = new GoTween(_heroAllParts[i], _bounceOutTime, new GoTweenConfig().colorProp("color", tempColor).setEaseType(GoEaseType.ElasticOut));
+			GoTween damageTweenIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _damageGlow).setEaseType(GoEaseType.ElasticOut));
+			GoTween pickupTweenIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _pickupGlow).setEaseType(GoEaseType.ElasticOut));
+			GoTween healthTweenIn = new GoTween(_heroAllParts[i], _bounceInTime, new GoTweenConfig().colorProp("color", _healthGlow).setEaseType(GoEaseType.ElasticOut));
+			GoTween tweenOut = new GoTween(_heroAllParts[i], _bounceOutTime, new GoTweenConfig().colorProp("color", tempColor).setEaseType(GoEaseType.ElasticOut));
 			// The damage, pickup and health chains share one fade-back tween per part.
-			_damageGlowChains[i] = new GoTweenChain().append(chainIn).append(chainOut);
-			_pickupGlowChains[i] = new GoTweenChain().append(pickupChainIn).append(chainOut);
-			_healthGlowChains[i] = new GoTweenChain().append(healthChainIn).append(chainOut);
+			_damageGlowChains[i] = new GoTweenChain().append(damageTweenIn).append(tweenOut);
+			_pickupGlowChains[i] = new GoTweenChain().append(pickupTweenIn).append(tweenOut);
+			_healthGlowChains[i] = new GoTweenChain().append(healthTweenIn).append(tweenOut);
 		}
 
 		// Each weapon is activated once and then hidden, so its own setup runs before it is first

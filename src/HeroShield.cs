@@ -39,21 +39,21 @@ public class HeroShield : GameEntity {
 
 		mShieldSprite = GetComponentInChildren<tk2dSprite>();
 
-		GoTween mColorChangeIn = new GoTween(mShieldSprite, mImpactInTime, new GoTweenConfig().colorProp("color", impactGlow).setEaseType(GoEaseType.ElasticOut));
-		GoTween mColorChangeOut = new GoTween(mShieldSprite, mImpactOutTime, new GoTweenConfig().colorProp("color", mReturnColor).setEaseType(GoEaseType.ElasticOut));
+		GoTween colorChangeIn = new GoTween(mShieldSprite, mImpactInTime, new GoTweenConfig().colorProp("color", impactGlow).setEaseType(GoEaseType.ElasticOut));
+		GoTween colorChangeOut = new GoTween(mShieldSprite, mImpactOutTime, new GoTweenConfig().colorProp("color", mReturnColor).setEaseType(GoEaseType.ElasticOut));
 
-		mImpactChain = new GoTweenChain().append(mColorChangeIn).append(mColorChangeOut);
+		mImpactChain = new GoTweenChain().append(colorChangeIn).append(colorChangeOut);
 
-		GoTween mPowerOnScale = new GoTween(mShieldSprite, 0.01f, new GoTweenConfig().vector3Prop("scale", new Vector3(0.1f, 0.1f, 1)).setEaseType(GoEaseType.ElasticOut));
-		GoTween mPowerOnCompleted = new GoTween(mShieldSprite, mPowerOnTime, new GoTweenConfig().vector3Prop("scale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
+		GoTween powerOnScale = new GoTween(mShieldSprite, 0.01f, new GoTweenConfig().vector3Prop("scale", new Vector3(0.1f, 0.1f, 1)).setEaseType(GoEaseType.ElasticOut));
+		GoTween powerOnCompleted = new GoTween(mShieldSprite, mPowerOnTime, new GoTweenConfig().vector3Prop("scale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
 
-		mPowerOnChain = new GoTweenChain().append(mPowerOnScale).append(mPowerOnCompleted);
+		mPowerOnChain = new GoTweenChain().append(powerOnScale).append(powerOnCompleted);
 
-		GoTween mPowerOnScale2 = new GoTween(mShieldSprite, 0.01f, new GoTweenConfig().vector3Prop("scale", new Vector3(0.1f, 0.1f, 1)).setEaseType(GoEaseType.ElasticOut));
-		GoTween mPowerOnCompleted2 = new GoTween(mShieldSprite, mPowerOnTime, new GoTweenConfig().vector3Prop("scale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
+		GoTween powerOnScale2 = new GoTween(mShieldSprite, 0.01f, new GoTweenConfig().vector3Prop("scale", new Vector3(0.1f, 0.1f, 1)).setEaseType(GoEaseType.ElasticOut));
+		GoTween powerOnCompleted2 = new GoTween(mShieldSprite, mPowerOnTime, new GoTweenConfig().vector3Prop("scale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
 		
 		// This chain replaces the one built just above; only this second chain is ever restarted.
-		mPowerOnChain = new GoTweenChain().append(mPowerOnScale2).append(mPowerOnCompleted2);
+		mPowerOnChain = new GoTweenChain().append(powerOnScale2).append(powerOnCompleted2);
 
 		mPowerOff = new GoTween(mShieldSprite, 0.01f, new GoTweenConfig().vector3Prop("scale", new Vector3(0.1f, 0.1f, 1)).setEaseType(GoEaseType.ElasticOut));
 	}

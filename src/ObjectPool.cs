@@ -10,14 +10,14 @@ public class ObjectPool<T> where T : MonoBehaviour
 	private string _name;
 	private List<T> _activeList;
 	/// <summary>
-	/// Despite the name this is a FIFO queue, so the longest-idle object is reused first.
+	/// A FIFO queue, so the longest-idle object is reused first.
 	/// </summary>
-	private Queue<T> _inactiveStack;
+	private Queue<T> _inactiveQueue;
 	
 	public ObjectPool (string name) { 
 		_name = name;
 		_activeList = new List<T>();
-		_inactiveStack = new Queue<T>(); 
+		_inactiveQueue = new Queue<T>(); 
 	}
 	
 	public ObjectPool (T poolObject) : this(poolObject.name) {}
@@ -33,7 +33,7 @@ public class ObjectPool<T> where T : MonoBehaviour
 			if (_activeList[i].gameObject.activeSelf == false) {
 				T poolObject = _activeList[i];
 				_activeList.RemoveAt(i);
-				_inactiveStack.Enqueue(poolObject);
+				_inactiveQueue.Enqueue(poolObject);
 			}
 		}
 	}
@@ -41,7 +41,7 @@ public class ObjectPool<T> where T : MonoBehaviour
 	public void Add (T gameObject) 
 	{
 		if (gameObject != null) {
-			_inactiveStack.Enqueue(gameObject);	
+			_inactiveQueue.Enqueue(gameObject);	
 		} else {
 			Debug.LogError("GameObject passed to ObjectPool is null!");
 		}
@@ -53,8 +53,8 @@ public class ObjectPool<T> where T : MonoBehaviour
 	public T Get ()
 	{
 		T poolObject = null;
-		if (_inactiveStack.Count > 0) {
-			poolObject = _inactiveStack.Dequeue();
+		if (_inactiveQueue.Count > 0) {
+			poolObject = _inactiveQueue.Dequeue();
 			_activeList.Add(poolObject);
 		}
 		return poolObject;

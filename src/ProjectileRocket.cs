@@ -29,8 +29,8 @@ public class ProjectileRocket : Projectile
 		
 		_explosionPool = ObjectPoolManager.GetPool(explosion.name);
 		
-		HeroConfig mHeroConfig = GameObject.Find("HeroConfig").GetComponent<HeroConfig>();
-		switch (mHeroConfig.levelType)
+		HeroConfig heroConfig = GameObject.Find("HeroConfig").GetComponent<HeroConfig>();
+		switch (heroConfig.levelType)
 		{
 		case HeroConfig.LevelType.OPEN_AIR:
 			mSmokeTrail = _smokeTrail;

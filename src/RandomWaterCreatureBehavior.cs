@@ -56,34 +56,34 @@ public class RandomWaterCreatureBehavior : MonoBehaviour {
         gameObject.isStatic = false;
         mainSprite = GetComponent<tk2dSprite>();
         if(isBulge) {
-            GoTween inChain = new GoTween(mainSprite, bulgeInTime, new GoTweenConfig().vector3Prop("scale", bulgeInScale, false).setEaseType(bulgeInEase));
-            GoTween outChain = new GoTween(mainSprite, bulgeOutTime, new GoTweenConfig().vector3Prop("scale", bulgeOutScale, false).setEaseType(bulgeOutEase));
-            _bulgeChain = new GoTweenChain().append(inChain)
-                                                         .append(outChain);
+            GoTween inTween = new GoTween(mainSprite, bulgeInTime, new GoTweenConfig().vector3Prop("scale", bulgeInScale, false).setEaseType(bulgeInEase));
+            GoTween outTween = new GoTween(mainSprite, bulgeOutTime, new GoTweenConfig().vector3Prop("scale", bulgeOutScale, false).setEaseType(bulgeOutEase));
+            _bulgeChain = new GoTweenChain().append(inTween)
+                                                         .append(outTween);
             StartCoroutine(Bulge());
         }
 
         if(isUpDown) {
             // Positions are relative offsets, so upPosition and downPosition should sum to zero or
             // the creature drifts each cycle.
-            GoTween upChain = new GoTween(gameObject.transform, upTime, new GoTweenConfig().position(new Vector3(0, upPosition, 0), true).setEaseType(upDownInEase));
-            GoTween downChain = new GoTween(gameObject.transform, downTime, new GoTweenConfig().position(new Vector3(0, downPosition, 0), true).setEaseType(upDownOutEase));
-            _upDownChain = new GoTweenChain().append(upChain).append(downChain);
+            GoTween upTween = new GoTween(gameObject.transform, upTime, new GoTweenConfig().position(new Vector3(0, upPosition, 0), true).setEaseType(upDownInEase));
+            GoTween downTween = new GoTween(gameObject.transform, downTime, new GoTweenConfig().position(new Vector3(0, downPosition, 0), true).setEaseType(upDownOutEase));
+            _upDownChain = new GoTweenChain().append(upTween).append(downTween);
             StartCoroutine(UpDown());
         }
 
         if(isLeftRight) {
-            GoTween leftChain = new GoTween(gameObject.transform, leftTime, new GoTweenConfig().position(new Vector3(leftPosition, 0, 0), true).setEaseType(leftRightInEase));
-            GoTween rightChain = new GoTween(gameObject.transform, rightTime, new GoTweenConfig().position(new Vector3(rightPosition, 0, 0), true).setEaseType(leftRightOutEase));
+            GoTween leftTween = new GoTween(gameObject.transform, leftTime, new GoTweenConfig().position(new Vector3(leftPosition, 0, 0), true).setEaseType(leftRightInEase));
+            GoTween rightTween = new GoTween(gameObject.transform, rightTime, new GoTweenConfig().position(new Vector3(rightPosition, 0, 0), true).setEaseType(leftRightOutEase));
             if(mirrorInvertDirection) {
                 // The mirror tweens reuse bulgeInEase, not a left-right ease.
                 GoTween mirrorLeft = new GoTween(mainSprite, mirrorTime, new GoTweenConfig().vector3Prop("scale", new Vector3(-1,1,1), false).setEaseType(bulgeInEase));
                 GoTween mirrorRight = new GoTween(mainSprite, mirrorTime, new GoTweenConfig().vector3Prop("scale", new Vector3(1,1,1), false).setEaseType(bulgeInEase));
                 // Order is move left, flip to -1 x scale, move right, flip back, so the sprite
                 // faces its travel direction.
-                _leftRightChain = new GoTweenChain().append(leftChain).append(mirrorLeft).append(rightChain).append(mirrorRight);
+                _leftRightChain = new GoTweenChain().append(leftTween).append(mirrorLeft).append(rightTween).append(mirrorRight);
             } else {
-                _leftRightChain = new GoTweenChain().append(leftChain).append(rightChain);
+                _leftRightChain = new GoTweenChain().append(leftTween).append(rightTween);
             }
             StartCoroutine(LeftRight());
         }

@@ -9,10 +9,10 @@ public class UpDownWaterFloat : GameEntity {
 	void Start () {
         // Both tweens are relative, so one cycle moves up 20 units and back down 20, ending where
         // it started.
-        GoTween upChain = new GoTween(gameObject.transform, 1.5f, new GoTweenConfig().localPosition(new Vector3(0,20,0), true));
-        GoTween downChain = new GoTween(gameObject.transform,1.5f, new GoTweenConfig().localPosition(new Vector3(0,-20,0), true));
-        _upDownChain = new GoTweenChain().append(upChain)
-                                                            .append(downChain);
+        GoTween upTween = new GoTween(gameObject.transform, 1.5f, new GoTweenConfig().localPosition(new Vector3(0,20,0), true));
+        GoTween downTween = new GoTween(gameObject.transform,1.5f, new GoTweenConfig().localPosition(new Vector3(0,-20,0), true));
+        _upDownChain = new GoTweenChain().append(upTween)
+                                                            .append(downTween);
 
         StartCoroutine(Float());
 	}
