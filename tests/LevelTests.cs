@@ -1,6 +1,6 @@
-// Jobs 4-15, 20 and 21 of shared/jobs.md in the level "Underwater0" (start and HUD, moving and aiming,
-// the weapons and switching, enemies and their deaths, level objects, pickups, hero damage, combos,
-// text triggers, touch controls, ambient motion) and the rules they rest on.
+// What the game does in the level "Underwater0" (start and HUD, moving and aiming, the weapons and
+// switching, enemies and their deaths, level objects, pickups, hero damage, combos, text triggers,
+// touch controls, ambient motion), then the rules it rests on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -77,10 +77,10 @@ public class LevelTests
 		return done();
 	}
 
-	// ---------- jobs ----------
+	// ---------- what the game does ----------
 
 	[Fact]
-	public void Job4_LevelStartSlidesTheHudInAndTheHeroTravelsWithCameraAndParallaxLayers()
+	public void LevelStartSlidesTheHudInAndTheHeroTravelsWithCameraAndParallaxLayers()
 	{
 		Game.Load(Level);
 		Assert.True(TransformOf("ButtonSwapWeapon").localPosition.x < 0, "swap button starts hidden off the left edge");
@@ -113,7 +113,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job5_AxesMoveTheHeroInTheBandMouseAimsJoystickOrbitsAndKeyGProtects()
+	public void AxesMoveTheHeroInTheBandMouseAimsJoystickOrbitsAndKeyGProtects()
 	{
 		Game.Load(Level);
 		Aim(1200, 540);
@@ -172,7 +172,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job6_DefaultGunFiresAPooledBulletAlongTheArmWithCasingFlashAndAmmoCount()
+	public void DefaultGunFiresAPooledBulletAlongTheArmWithCasingFlashAndAmmoCount()
 	{
 		Game.Load(Level);
 		Game.Run(0.5f);
@@ -201,7 +201,7 @@ public class LevelTests
 	static float[] Headings(string shot) { return Game.Shown(shot).Select(o => Mathf.DeltaAngle(0, o.transform.eulerAngles.z)).ToArray(); }
 
 	[Fact]
-	public void Job7_BurstRifleFiresAConeAndTheShotgunAWiderConeThenTiltsItsBarrelAndDropsShells()
+	public void BurstRifleFiresAConeAndTheShotgunAWiderConeThenTiltsItsBarrelAndDropsShells()
 	{
 		Game.Load(Level);
 		Take("Weapon2");
@@ -235,7 +235,7 @@ public class LevelTests
 	// Until the weapon is empty: the burst rifle held, then the shuriken weapon clicked about seven
 	// times a second.
 	[Fact]
-	public void Job7_SteadyFireNeverRunsTheShotAndCasingPoolsDry()
+	public void SteadyFireNeverRunsTheShotAndCasingPoolsDry()
 	{
 		Game.Load(Level);
 		string printed = Game.Output(() => {
@@ -251,7 +251,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job7_PlasmaRifleChargeGrowsAtTheMuzzleWhileHeldAndFliesOnRelease()
+	public void PlasmaRifleChargeGrowsAtTheMuzzleWhileHeldAndFliesOnRelease()
 	{
 		Game.Load(Level);
 		Take("Weapon4");
@@ -269,7 +269,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job7_APlasmaBallThatLeavesTheScreenPopsAndGoesBackToItsPool()
+	public void APlasmaBallThatLeavesTheScreenPopsAndGoesBackToItsPool()
 	{
 		Game.Load(Level);
 		Take("Weapon4");
@@ -282,7 +282,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job7_ShurikenSpinsAndSlicesAWaspAndARocketTrailsBubblesAndBlowsOneUp()
+	public void ShurikenSpinsAndSlicesAWaspAndARocketTrailsBubblesAndBlowsOneUp()
 	{
 		Game.Load(Level);
 		SkipTo(10.5f);
@@ -309,7 +309,7 @@ public class LevelTests
 
 	// Sweeps the beam's end over the three wasps and on to the octopus, a frame per step.
 	[Fact]
-	public void Job7_GravityGunBeamGrabsAtMostThreeEnemiesInAScaledOrbAndLetsGoOnRelease()
+	public void GravityGunBeamGrabsAtMostThreeEnemiesInAScaledOrbAndLetsGoOnRelease()
 	{
 		Game.Load(Level);
 		SkipTo(9);
@@ -345,7 +345,7 @@ public class LevelTests
 	static string[] DropDownAmmo(int buttons) { return Enumerable.Range(1, buttons).Select(i => Game.Label("WeaponDropDown" + i + "Ammo")).ToArray(); }
 
 	[Fact]
-	public void Job8_WeaponKeysTheSwapButtonTapAndItsLongPressDropDownSwitchWeaponsAndTheHudFollows()
+	public void WeaponKeysTheSwapButtonTapAndItsLongPressDropDownSwitchWeaponsAndTheHudFollows()
 	{
 		Game.Load(Level);
 		Take("PreviousWeapon");
@@ -397,7 +397,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job9_EnemyStaysInactiveUntilOnScreenThenSwimsFiresOnItsCycleAndIsSwitchedOffOffScreen()
+	public void EnemyStaysInactiveUntilOnScreenThenSwimsFiresOnItsCycleAndIsSwitchedOffOffScreen()
 	{
 		Game.Load(Level);
 		Abyssal abyssal = Game.Get<Abyssal>("Abyssal");
@@ -442,7 +442,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job9_CrustaceanAndOctopusSlowDownOnTheirAnimationFramesAndTheOctopusFiresThreeSpikesAndBubbles()
+	public void CrustaceanAndOctopusSlowDownOnTheirAnimationFramesAndTheOctopusFiresThreeSpikesAndBubbles()
 	{
 		Game.Load(Level);
 		SkipTo(8.5f);
@@ -470,7 +470,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job9_SlugSharkFiresOncePerMouthOpeningAndLosesAnArmourPiecePerHit()
+	public void SlugSharkFiresOncePerMouthOpeningAndLosesAnArmourPiecePerHit()
 	{
 		Game.Load(Level);
 		UnityEngine.Random.seed = 11;
@@ -513,7 +513,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_VultureSwimsIntoTheLightningBurstAndIsFriedForItsZappedCombo()
+	public void VultureSwimsIntoTheLightningBurstAndIsFriedForItsZappedCombo()
 	{
 		Game.Load(Level);
 		SkipTo(13);
@@ -526,7 +526,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_CrustaceanIsEatenByTheMorayThatBurpsBubblesAndAnAbyssalIsSkeweredOnTheImpaler()
+	public void CrustaceanIsEatenByTheMorayThatBurpsBubblesAndAnAbyssalIsSkeweredOnTheImpaler()
 	{
 		Game.Load(Level);
 		SkipTo(19.5f);
@@ -549,7 +549,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_CrusherCarriesAnAbyssalDownAndCrushesItOnTheFloorThenAnExplosiveBlowsUpTheNextAndTheHeroLevelsUp()
+	public void CrusherCarriesAnAbyssalDownAndCrushesItOnTheFloorThenAnExplosiveBlowsUpTheNextAndTheHeroLevelsUp()
 	{
 		Game.Load(Level);
 		UnityEngine.Random.seed = 3;
@@ -579,7 +579,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_OctopusIsDraggedIntoTheAbyssAndAVultureTransmutedIntoDebris()
+	public void OctopusIsDraggedIntoTheAbyssAndAVultureTransmutedIntoDebris()
 	{
 		Game.Load(Level);
 		SkipTo(35.5f);
@@ -609,7 +609,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_NitrogenGasFreezesAWaspForChillThenAShotShattersIt()
+	public void NitrogenGasFreezesAWaspForChillThenAShotShattersIt()
 	{
 		Game.Load(Level);
 		SkipTo(44.5f);
@@ -632,7 +632,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job10_BulletKillsAnAbyssalForPlusScoreWillAndItDropsItsCoin()
+	public void BulletKillsAnAbyssalForPlusScoreWillAndItDropsItsCoin()
 	{
 		Game.Load(Level);
 		SkipTo(2.5f);
@@ -651,7 +651,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_ShotCrusherFallsAndQuakesTheCameraTheMineFloatsOffItsChainAndThePropellerFallsOff()
+	public void ShotCrusherFallsAndQuakesTheCameraTheMineFloatsOffItsChainAndThePropellerFallsOff()
 	{
 		Game.Load(Level);
 		UnityEngine.Random.seed = 5;
@@ -679,7 +679,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_ShotChestBreaksIntoThreeCoinsTheBoatIsHeardAndAShotDropBoxDropsAGlassThatBreaksOnTheFloor()
+	public void ShotChestBreaksIntoThreeCoinsTheBoatIsHeardAndAShotDropBoxDropsAGlassThatBreaksOnTheFloor()
 	{
 		Game.Load(Level);
 		SkipTo(53.5f);
@@ -705,7 +705,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_ShotAnemoneBurstsLightningThatFriesTheWaspAboveItAndAShotImpalerBreaks()
+	public void ShotAnemoneBurstsLightningThatFriesTheWaspAboveItAndAShotImpalerBreaks()
 	{
 		Game.Load(Level);
 		Assert.False(Active("StalactiteBase"), "the far impaler is hidden");
@@ -729,7 +729,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job12_AmmoPickupsBounceAndFillTheirWeaponsAndACoinFillsTheCashLabelEachWithItsPickupClip()
+	public void AmmoPickupsBounceAndFillTheirWeaponsAndACoinFillsTheCashLabelEachWithItsPickupClip()
 	{
 		Game.Load(Level);
 		Shoot(1500, 700);
@@ -764,7 +764,7 @@ public class LevelTests
 	static string Blocks(string bar, int count) { return string.Concat(Enumerable.Range(1, count).Select(i => Active(bar + i) ? "1" : "0")); }
 
 	[Fact]
-	public void Job12_HealthPickupRefillsAHealthBlockAndAShieldPickupPowersTheEmptyShieldOn()
+	public void HealthPickupRefillsAHealthBlockAndAShieldPickupPowersTheEmptyShieldOn()
 	{
 		Game.Load(Level);
 		Hero hero = Game.Get<Hero>("Hero");
@@ -787,7 +787,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job13_EnemyShotsEmptyTheShieldThenCostHealthBlocksWithAGlowAndAtNoHealthTheHeroDiesToTheRetryMenu()
+	public void EnemyShotsEmptyTheShieldThenCostHealthBlocksWithAGlowAndAtNoHealthTheHeroDiesToTheRetryMenu()
 	{
 		Game.Load(Level);
 		Hero hero = Game.Get<Hero>("Hero");
@@ -813,7 +813,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job14_WaspsDraggedIntoTheStuckerGetStuckForItsComboTextThenTheMultiHitBonusAndFillTheWillBar()
+	public void WaspsDraggedIntoTheStuckerGetStuckForItsComboTextThenTheMultiHitBonusAndFillTheWillBar()
 	{
 		Game.Load(Level);
 		SkipTo(57.5f);
@@ -844,7 +844,7 @@ public class LevelTests
 	static UILabel Caption(string text) { return Game.Shown("UILabel").Select(o => o.GetComponent<UILabel>()).FirstOrDefault(l => l.text == text); }
 
 	[Fact]
-	public void Job15_TextTriggerShowsItsCaptionsOneAfterAnotherWhenTheHeroReachesItThenFadesThem()
+	public void TextTriggerShowsItsCaptionsOneAfterAnotherWhenTheHeroReachesItThenFadesThem()
 	{
 		Game.Load(Level);
 		string[] captions = Game.Get<TriggerText>("TriggerText").strings;
@@ -877,7 +877,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job20_TouchAheadOfTheWeaponFiresKeepsContinuousWeaponsFiringAndATouchBehindDragsTheHeroInTheBand()
+	public void TouchAheadOfTheWeaponFiresKeepsContinuousWeaponsFiringAndATouchBehindDragsTheHeroInTheBand()
 	{
 		Game.Load(Level, touch: true);
 		Game.Run(0.5f);
@@ -907,7 +907,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job21_CreaturesBulgeBobAndFlutterTheSharkTongueFlashesOnTheImpalerAndTheNameTagFollowsTheHero()
+	public void CreaturesBulgeBobAndFlutterTheSharkTongueFlashesOnTheImpalerAndTheNameTagFollowsTheHero()
 	{
 		Game.Load(Level);
 		tk2dSprite star = Game.Get<tk2dSprite>("Starfish"), tongue = Game.Get<tk2dSprite>("ChaseSharkTongue");
@@ -941,7 +941,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job21_FishScriptsWakeNearTheCameraThenItSwimsLeftAndRightMirroredAndIsSwitchedOffFarAway()
+	public void FishScriptsWakeNearTheCameraThenItSwimsLeftAndRightMirroredAndIsSwitchedOffFarAway()
 	{
 		Game.Load(Level);
 		GameObject fish = Game.Find("Fish");

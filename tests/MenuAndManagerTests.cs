@@ -1,5 +1,5 @@
-// Jobs 1, 2, 3, 16, 17, 18, 19, 22 of shared/jobs.md (splash, main menu, pause menus, level end,
-// profile and saved stats, audio manager, small public calls) and the rules they rest on.
+// What the game does in the splash and main menu, the pause menus, at level end, with the profile and
+// saved stats, the audio manager and the small public calls, then the rules it rests on.
 using System;
 using System.IO;
 using System.Linq;
@@ -37,10 +37,10 @@ public class MenuAndManagerTests : IDisposable
 
 	static AudioClip Sound(string name, float length = 5) { return new AudioClip(name, length); }
 
-	// ---------- jobs ----------
+	// ---------- what the game does ----------
 
 	[Fact]
-	public void Job1_SplashFadesTheLogoInWaitsFadesOutThenLoadsTheLevel()
+	public void SplashFadesTheLogoInWaitsFadesOutThenLoadsTheLevel()
 	{
 		Game.Output(() => {
 			Game.Load("Splash");
@@ -59,7 +59,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job2_MainMenuIntroPlaysClipsInOrderShowsStartAndSlidesTheSideButtonsIn()
+	public void MainMenuIntroPlaysClipsInOrderShowsStartAndSlidesTheSideButtonsIn()
 	{
 		Game.Load("MainMenu");
 		Animation camera = Camera.main.GetComponent<Animation>();
@@ -92,7 +92,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job3_MainMenuButtonsShowControlsOpenLinksQuitAndStartTheLevel()
+	public void MainMenuButtonsShowControlsOpenLinksQuitAndStartTheLevel()
 	{
 		Game.Load("MainMenu");
 		AnimationState controls = Camera.main.GetComponent<Animation>()["MenuCameraShowControls"];
@@ -130,7 +130,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job16_PauseStopsTimeAndSoundsShowsTheMenuResumeRetryAndMenuButtonsWork()
+	public void PauseStopsTimeAndSoundsShowsTheMenuResumeRetryAndMenuButtonsWork()
 	{
 		Game.Load(Level);
 		AudioClip music = Sound("PauseTestMusic", 60);
@@ -176,7 +176,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job17_TriggerEndLevelStopsTheHeroBringsTheBossAndShowsTheLevelCompleteMenu()
+	public void TriggerEndLevelStopsTheHeroBringsTheBossAndShowsTheLevelCompleteMenu()
 	{
 		LoadLevelWithEmptyPrefs();
 		WofLevelData.AddCash(7);
@@ -206,7 +206,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job18_ProfileTotalsAreRestoredAfterAReloadAddedToAndReset()
+	public void ProfileTotalsAreRestoredAfterAReloadAddedToAndReset()
 	{
 		LoadLevelWithEmptyPrefs();
 		WofLevelData.AddCash(5);
@@ -228,7 +228,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job18_SaveStatsWritesKillsLevelsBestScoreWillAndUnlocksToThePrefsFile()
+	public void SaveStatsWritesKillsLevelsBestScoreWillAndUnlocksToThePrefsFile()
 	{
 		EngineHost.RegisterScene(9, "Underwater_1", Scenes.Underwater0);
 		LoadLevelWithEmptyPrefs("Underwater_1");
@@ -290,7 +290,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job19_AudioManagerPlaysFromAFixedPoolStopsPausesAndFadesSounds()
+	public void AudioManagerPlaysFromAFixedPoolStopsPausesAndFadesSounds()
 	{
 		Game.Load(Level);
 		WofAudioManager audio = Game.Get<WofAudioManager>("AudioManager");
@@ -336,7 +336,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_SolveOrder2PolyGivesBothRootsInOrderAndNullWithoutRealRoots()
+	public void SolveOrder2PolyGivesBothRootsInOrderAndNullWithoutRealRoots()
 	{
 		Assert.Equal(new float[] { 2, 1 }, AuxMath.SolveOrder2Poly(1, -3, 2));
 		Assert.Equal(new float[] { 1, 2 }, AuxMath.SolveOrder2Poly(-1, 3, -2));
@@ -345,7 +345,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_CameraExtensionsCarryPointsBetweenTheMainAndTheUICamera()
+	public void CameraExtensionsCarryPointsBetweenTheMainAndTheUICamera()
 	{
 		Game.Load(Level);
 		Camera main = Camera.main, ui = UICamera.mainCamera;
@@ -360,7 +360,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_TrackingManagerCountsKillsAndShotsComputesAccuracyAsAPercentageAndResets()
+	public void TrackingManagerCountsKillsAndShotsComputesAccuracyAsAPercentageAndResets()
 	{
 		Game.Load(Level);
 		TrackingManager tracking = Game.Get<TrackingManager>("TrackingManager");
@@ -382,7 +382,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_ReloadControllerReloadsTheScene()
+	public void ReloadControllerReloadsTheScene()
 	{
 		Game.Load(Level);
 		Game.Run(1f);
@@ -397,7 +397,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_DisabledInputIgnoresFiringUntilEnabledAgain()
+	public void DisabledInputIgnoresFiringUntilEnabledAgain()
 	{
 		Game.Load(Level);
 		WofInputManager input = Game.Get<WofInputManager>("InputManager");
@@ -422,7 +422,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_UISpriteExtensionsFadeToColorToBlackAndIn()
+	public void UISpriteExtensionsFadeToColorToBlackAndIn()
 	{
 		Game.Load(Level);
 		UISprite quad = Game.Get<UISprite>("FadeQuad");
@@ -445,7 +445,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_UILabelExtensionsOutlineFadeBounceAndFloat()
+	public void UILabelExtensionsOutlineFadeBounceAndFloat()
 	{
 		Game.Load(Level);
 		UILabel label = Game.Get<UILabel>("LabelLevelTitle");
@@ -480,7 +480,7 @@ public class MenuAndManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_TestCompSwitchesItselfOffAtStartAndNeverPrints()
+	public void TestCompSwitchesItselfOffAtStartAndNeverPrints()
 	{
 		Game.Load(Level);
 		GameObject go = new GameObject("TestComp");
